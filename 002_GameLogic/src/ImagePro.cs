@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class ImagePro : Image
+{
+    bool flag;
+    /// <summary>
+    /// The hit is re-tested only on the frame the left button goes down; other frames return the
+    /// last result, false at first. It counts only if the 2D collider under the mouse belongs to
+    /// this object.
+    /// </summary>
+    public override bool IsRaycastLocationValid(Vector2 V, Camera C)
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            var hit = Physics2D.Raycast(C.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            if (hit.collider != null)
+            {
+                if (hit.transform.gameObject.GetInstanceID() == gameObject.GetInstanceID())
+                {
+                    flag = true;
+                }
+                else
+                {
+                    flag = false;
+                }
+            }
+        }
+        return flag;
+    }
+}
