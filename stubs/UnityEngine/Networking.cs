@@ -1,0 +1,111 @@
+// Stand-in for the game engine's web requests: UnityEngine.Networking.UnityWebRequest (a GET
+// through one shared HttpClient, which honours the standard http_proxy environment variable, or a
+// file:// read) and UnityEngine.WWW built on it. The work runs on a background task; a coroutine
+// that yields the request waits in the frame loop until it is done.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+        public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+        public override bool isDone { get { return webRequest.isDone; } }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        private static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+
+        private volatile bool m_done;
+
+        public string url { get; set; }
+        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+        public long responseCode { get; private set; }
+        /// <summary>Null on success; set on a failed connection, a missing file or a non-2xx status.</summary>
+        public string error { get; private set; }
+        public bool isDone { get { return m_done; } }
+
+        public UnityWebRequest(string url) { this.url = url; }
+
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            Task.Run(Run);
+            return new UnityWebRequestAsyncOperation { webRequest = this };
+        }
+
+        private async Task Run()
+        {
+            try
+            {
+                if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+                {
+                    string path = Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? uri.LocalPath : url.Substring(7);
+                    downloadHandler.data = File.ReadAllBytes(path);
+                }
+                else
+                {
+                    using (HttpResponseMessage rsp = await s_http.GetAsync(url))
+                    {
+                        responseCode = (long)rsp.StatusCode;
+                        downloadHandler.data = await rsp.Content.ReadAsByteArrayAsync();
+                        if (!rsp.IsSuccessStatusCode) error = (int)rsp.StatusCode + " " + rsp.ReasonPhrase;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                error = e.GetBaseException().Message;
+            }
+            m_done = true;
+        }
+
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>A GET (or file:// read) started on construction; yield it to wait until it is done.</summary>
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private readonly Networking.UnityWebRequest m_request;
+        private Texture2D m_texture;
+
+        public WWW(string url)
+        {
+            m_request = Networking.UnityWebRequest.Get(url);
+            m_request.SendWebRequest();
+        }
+
+        public string url { get { return m_request.url; } }
+        public bool isDone { get { return m_request.isDone; } }
+        public override bool keepWaiting { get { return !m_request.isDone; } }
+        public string error { get { return isDone ? m_request.error : null; } }
+        public byte[] bytes { get { return (isDone ? m_request.downloadHandler.data : null) ?? new byte[0]; } }
+        public string text { get { return Encoding.UTF8.GetString(bytes); } }
+
+        /// <summary>A texture of the PNG's size, or a small blank one when the data is no PNG.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                if (m_texture == null) m_texture = Texture2D.FromImage(bytes);
+                return m_texture;
+            }
+        }
+
+        public void Dispose() { }
+    }
+}
