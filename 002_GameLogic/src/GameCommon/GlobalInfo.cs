@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityDLL.GameLogic.Common;
-using GameCommon.Manager;
+using Manager;
 
 namespace GameCommon
 {

@@ -43,7 +43,7 @@ namespace Manager
             for (int i = 0; i < tasks.Count; i++)
             {
                 tasks[i].Call();
-                UnityDLL.GameLogic.BYComponent.UILoading.Show((float)i / tasks.Count + 1, "载入中 ");
+                UnityDLL.GameLogic.BYComponent.UILoading.Show((float)(i + 1) / tasks.Count, "载入中 ");
                 // Waits a frame so the loading bar can redraw between tasks.
                 yield return null;
             }

@@ -1,6 +1,6 @@
 namespace UnityEngine
 {
-	public sealed class Resources
+	public sealed partial class Resources
 	{
 		/// <summary>
 		/// The inference rule makes the result element type follow the Type passed as the first

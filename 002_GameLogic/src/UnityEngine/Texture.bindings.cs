@@ -1,6 +1,6 @@
 namespace UnityEngine
 {
-	public class Texture : Object
+	public partial class Texture : Object
 	{
 		/// <summary>
 		/// These are static and take the texture as an argument, because there is no instance to

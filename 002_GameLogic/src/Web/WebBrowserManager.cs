@@ -2,16 +2,15 @@ using UnityEngine;
 using System;
 using System.Net.Sockets;
 using LuaInterface;
-using AssetBundles;
 namespace Web
 {
     /// <summary>
-    /// Lazily created singleton on a persistent GameObject that forwards calls to m_browser;
-    /// m_browser must be set before any forwarding call or they throw.
+    /// Lazily created singleton on a persistent GameObject that forwards calls to m_browser, the
+    /// device browser it holds from its creation.
     /// </summary>
     public class WebBrowserManager : MonoBehaviour
     {
-        WebBrowserBase m_browser;
+        WebBrowserBase m_browser = new AndroidWebBrowser();
 
         #region 单例
         private static WebBrowserManager _instance;
