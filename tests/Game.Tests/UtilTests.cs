@@ -1,14 +1,19 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using GameCommon;
 using GameLogic.Common;
 using UnityEngine;
+using Web;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 12: the resource-file utilities, LuaTime, DebugWatch, Debugger, GlobalValdara, MacAddress.</summary>
+    /// <summary>
+    /// Jobs 12 and 18: the resource-file utilities, LuaTime, DebugWatch, Debugger, GlobalValdara,
+    /// MacAddress, and the web page bridge.
+    /// </summary>
     [Collection("Game")]
     public class UtilTests
     {
@@ -157,6 +162,37 @@ namespace Game.Tests
             }
             Assert.DoesNotContain("hidden 1", output.ToString());
             Assert.Contains("shown 2", output.ToString());
+        }
+    
+        [Fact]
+        public void WebPagesOpenCloseAndPassTheirMessages()
+        {
+            WebBrowserManager web = WebBrowserManager.Instance;
+            string message = null;
+            int closed = 0;
+            UnityDLL.LuaCustom.Lua.lua.DoString("WebMessages = 0 WebClosed = 0 " +
+                "function OnWebMessage() WebMessages = WebMessages + 1 end function OnWebClosed() WebClosed = WebClosed + 1 end");
+            web.SetOnResponseListener(m => message = m);
+            web.SetOnClosedListener(() => closed++);
+            web.SetOnResponseListenerLua(UnityDLL.LuaCustom.Lua.GetFunction("OnWebMessage"));
+            web.SetOnClosedListenerLua(UnityDLL.LuaCustom.Lua.GetFunction("OnWebClosed"));
+            web.SetSize(800, 600);
+            web.OpenUrl("http://pages.example/help");
+            Assert.Equal(new object[] { "http://pages.example/help", 800, 600 }, Device.Last("OpenWebView").Args.Skip(1));
+
+            GameObject page = GameObject.Find("WebBrowserManager");
+            page.SendMessage("RecMsg", "paid:1");
+            page.SendMessage("RecMsg", "close");
+            Assert.Equal("paid:1", message);
+            Assert.Equal(1, closed);
+            Assert.Equal(new object[] { 1.0, 1.0 }, LuaTest.Eval("WebMessages, WebClosed"));
+
+            int closes = Device.Calls().Count(c => c.Method == "CloseWebView");
+            web.Close();
+            Assert.Equal(closes + 1, Device.Calls().Count(c => c.Method == "CloseWebView"));
+            page.SendMessage("RecMsg", "close");
+            Assert.Equal(1, closed);
+            Assert.Equal(1.0, LuaTest.Eval("WebClosed")[0]);
         }
     }
 }
