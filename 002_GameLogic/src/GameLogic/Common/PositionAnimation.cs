@@ -107,6 +107,7 @@ namespace GameLogic.Common
             {
                 endCallBack.Call();
                 endCallBack.Dispose();
+                endCallBack = null;
             }
         }
     }

@@ -151,6 +151,7 @@ namespace GameLogic.Common
             {
                 endCallBack.Call();
                 endCallBack.Dispose();
+                endCallBack = null;
             }
         }
 
