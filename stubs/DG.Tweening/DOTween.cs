@@ -39,7 +39,8 @@ namespace DG.Tweening
             if (!active) return;
             active = false;
             DOTween.tweens.Remove(this);
-            if (onKill != null) onKill();
+            try { if (onKill != null) onKill(); }
+            catch (System.Exception e) { UnityEngine.Debug.LogWarning("An error inside a tween callback: " + e); }
         }
     }
 
@@ -80,9 +81,10 @@ namespace DG.Tweening
                 if (t.elapsed >= t.duration)
                 {
                     t.apply(1f);
-                    // Killed even if OnComplete throws, so it never completes twice.
+                    // A callback that throws is logged and only ends its own tween, as the library does.
                     try { if (t.onComplete != null) t.onComplete(); }
-                    finally { t.Kill(); }
+                    catch (System.Exception e) { UnityEngine.Debug.LogWarning("An error inside a tween callback: " + e); }
+                    t.Kill();
                 }
                 else
                 {
@@ -156,13 +158,6 @@ namespace DG.Tweening
             Vector3 from = default(Vector3);
             return DOTween.Add(target, duration, () => from = target.localPosition,
                 f => target.localPosition = Lerp(from, endValue, f));
-        }
-
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
-        {
-            Vector3 from = default(Vector3);
-            return DOTween.Add(target, duration, () => from = target.position,
-                f => target.position = Lerp(from, endValue, f));
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)

@@ -78,12 +78,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             // Scene loads keep every object here (SceneManager.LoadScene only renames the scene).
@@ -160,7 +154,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform)) return transform;
             if (componentType == typeof(RectTransform)) return ReplaceTransform();
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0 })
                     if (t != null && GetComponent(t) == null)
                         AddComponent(t);
             Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -364,10 +358,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, routine, null); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine); }
-
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
     }
 
@@ -437,20 +427,13 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
     }
 }
 

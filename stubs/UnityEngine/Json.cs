@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 
@@ -13,41 +12,13 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        private static readonly JsonSerializerOptions s_options = MakeOptions(false);
-        private static readonly JsonSerializerOptions s_pretty = MakeOptions(true);
+        private static readonly JsonSerializerOptions s_options = MakeOptions();
 
-        private static JsonSerializerOptions MakeOptions(bool indented)
+        private static JsonSerializerOptions MakeOptions()
         {
             DefaultJsonTypeInfoResolver resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(UseSerializedFields);
-            return new JsonSerializerOptions
-            {
-                TypeInfoResolver = resolver,
-                WriteIndented = indented,
-                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
-            };
-        }
-
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_pretty : s_options);
-        }
-
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (typeof(ScriptableObject).IsAssignableFrom(type))
-            {
-                ScriptableObject so = ScriptableObject.CreateInstance(type);
-                FromJsonOverwrite(json, so);
-                return so;
-            }
-            return JsonSerializer.Deserialize(json, type, s_options);
+            return new JsonSerializerOptions { TypeInfoResolver = resolver };
         }
 
         /// <summary>Sets the fields named in the JSON; the others keep their values.</summary>

@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 
@@ -13,14 +12,13 @@ namespace UnityEngine
 {
     /// <summary>
     /// The frame loop: Step runs one frame (Start, Update, coroutines, OnGUI, tweens, LateUpdate,
-    /// deferred destroys); Reset clears the scene for a fresh start.
+    /// deferred destroys).
     /// </summary>
     public static class Engine
     {
         internal static double s_time;
         internal static float s_deltaTime;
         internal static int s_frameCount;
-        internal static readonly Stopwatch s_clock = Stopwatch.StartNew();
 
         private static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -60,16 +58,6 @@ namespace UnityEngine
 
             RunDestroys();
             Input.EndFrame();
-        }
-
-        /// <summary>Destroys every scene object and drops all coroutines and pending destroys (Time goes on).</summary>
-        public static void Reset()
-        {
-            foreach (GameObject root in SceneRoots())
-                DestroyNow(root);
-            s_coroutines.Clear();
-            s_pendingDestroy.Clear();
-            IsRunning = true;
         }
 
         private static bool Alive(MonoBehaviour mb)
@@ -362,10 +350,8 @@ namespace UnityEngine
         public static float time { get { return (float)Engine.s_time; } }
         public static float deltaTime { get { return Engine.s_deltaTime; } }
         public static float unscaledDeltaTime { get { return Engine.s_deltaTime; } }
-        public static int frameCount { get { return Engine.s_frameCount; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float fixedTime { get { return (float)Engine.s_time; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.s_clock.Elapsed.TotalSeconds; } }
     }
 
     /// <summary>Each log is one write to Console.Out; warnings and errors carry their level.</summary>
@@ -381,21 +367,9 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
     }
 
     public enum NetworkReachability
@@ -413,11 +387,6 @@ namespace UnityEngine
             Debug.Log("Application.Quit");
             Engine.IsRunning = false;
         }
-
-        /// <summary>Settable for the stand-in; the build's desktop platform by default.</summary>
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
-
-        public static bool isPlaying { get { return true; } }
 
         /// <summary>The folder "StreamingAssets" beside the running assembly.</summary>
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }

@@ -56,8 +56,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
 
-        public static bool GetMouseButton(int button) { return s_held[button]; }
-
         public static bool GetMouseButtonDown(int button) { return s_down[button]; }
 
         /// <summary>Moves the mouse; with leftDownThisFrame the left button goes down (and stays held).</summary>
@@ -207,7 +205,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
 
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
 
         public void RemoveAllListeners() { m_listeners.Clear(); }
 

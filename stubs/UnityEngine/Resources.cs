@@ -262,12 +262,6 @@ namespace UnityEngine
             return m_scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
         public Vector2 mainTextureScale
         {
             get { return GetTextureScale("_MainTex"); }
