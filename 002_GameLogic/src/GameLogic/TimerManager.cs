@@ -11,7 +11,6 @@ namespace GameLogic
     {
         private class Timer
         {
-            public int id;
             public float interval;
             public float next;
             public Action callback;
@@ -40,7 +39,7 @@ namespace GameLogic
         /// </summary>
         public void CreateTimer(int id, float interval, Action callback, int count)
         {
-            timers.Add(new Timer { id = id, interval = interval, next = Time.time + interval, callback = callback, count = count });
+            timers.Add(new Timer { interval = interval, next = Time.time + interval, callback = callback, count = count });
         }
 
         void Update()
