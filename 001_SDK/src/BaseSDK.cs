@@ -111,7 +111,7 @@ public class BaseSDK : ISDKPlatform{
 	}
 	public virtual void ShockScreen(int time)
 	{
-		pluginJavaObject.Call ("ShockScreen", unityJavaObject, 200);
+		pluginJavaObject.Call ("ShockScreen", unityJavaObject, time);
 	}
 	public virtual void ShowSplash()
 	{	

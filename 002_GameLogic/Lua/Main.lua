@@ -1,4 +1,7 @@
 -- The Lua side that the C# calls or reads. Run by UnityDLL.LuaCustom.Lua.Start after the bindings are registered.
+-- encodeURI, pb_conf and LuaTimer are the program's own. CommonMsg.SendNode, LoginValdara, QuitToLoginScene and
+-- ChangeAccountReLogin are plain stand-ins for the game's Lua layer, which is not in this repo: they log and count
+-- the hand-off.
 
 -- Percent-encodes the UTF-8 bytes of s: A-Z a-z 0-9 - _ . ~ are kept, every other byte becomes %XX (upper-case hex).
 function encodeURI(s)
@@ -15,7 +18,7 @@ pb_conf = {
 -- Filled by GameCommon.LuaTime.UpdateTimer each frame.
 LuaTimer = { time = 0, deltaTime = 0, fixedDeltaTime = 0, fixedTime = 0 }
 
--- Messages to the game server. There is no game network layer in this Lua, so a node report is logged and kept.
+-- Stand-in: messages to the game server. A node report is logged and kept.
 CommonMsg = {}
 
 function CommonMsg.SendNode(platform, node, serverId)
@@ -23,7 +26,7 @@ function CommonMsg.SendNode(platform, node, serverId)
   CommonMsg.lastNode = { platform, node, serverId }
 end
 
--- Where the C# hands control to the game's Lua layer: each logs and counts its calls.
+-- Stand-ins: where the C# hands control to the game's Lua layer; each logs and counts its calls.
 Handoff = { LoginValdara = 0, QuitToLoginScene = 0, ChangeAccountReLogin = 0 }
 
 function LoginValdara()

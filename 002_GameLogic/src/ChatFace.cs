@@ -61,9 +61,9 @@ public class ChatFace : ChatElement
 
     public override void SetPos()
     {
-        // y is Row times -MultilineHeight with no Top margin. LastPosX moves to the face's right
+        // y is Row times -MultilineHeight less the Top margin. LastPosX moves to the face's right
         // edge.
-        myRect.anchoredPosition = new Vector2(_chatManager.LastPosX, _chatManager.Row * -_chatManager.MultilineHeight);
+        myRect.anchoredPosition = new Vector2(_chatManager.LastPosX, _chatManager.Row * -_chatManager.MultilineHeight - _chatManager.Top);
         _chatManager.LastPosX = myRect.anchoredPosition.x + myRect.sizeDelta.x;
     }
 

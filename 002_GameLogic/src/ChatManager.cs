@@ -152,8 +152,8 @@ public class ChatManager : MonoBehaviour
                 AllChatElemtn.RemoveAt(i);
             }
         }
-        // Re-lays from the current Row and LastPosX, which are not reset here. A null entry acts
-        // as a line break.
+        // Re-lays every element from the top-left. A null entry acts as a line break.
+        row = 0; lastPosX = 0;
         for (int i = 0; i < AllChatElemtn.Count; i++)
         {
             if (AllChatElemtn[i] != null)
@@ -172,6 +172,7 @@ public class ChatManager : MonoBehaviour
 
     void OnEnable()
     {
+        StartCoroutine(UpdateData());
     }
     /// <summary>
     /// Resets the cursor to the top-left after 0.1 s and re-lays every element.

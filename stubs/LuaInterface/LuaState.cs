@@ -45,6 +45,15 @@ namespace LuaInterface
             LuaRuntime.PushFunction(L, ToLua.op_ToString);
             CallLib(1, 1);
             L.SetField((int)LuaRegistry.Index, "tolua.objmt");
+            // Arrays: the plain metatable with an __index that reads a 0-based element or Length.
+            L.GetField(-1, "plain_mt");
+            LuaRuntime.PushFunction(L, ToLua.op_ToString);
+            CallLib(1, 1);
+            L.GetField(-2, "wrap");
+            LuaRuntime.PushFunction(L, ToLua.op_ArrayIndex);
+            CallLib(1, 1);
+            L.SetField(-2, "__index");
+            L.SetField((int)LuaRegistry.Index, "tolua.arraymt");
             L.SetTop(top);
         }
 

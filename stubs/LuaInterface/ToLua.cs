@@ -178,6 +178,21 @@ namespace LuaInterface
             throw new LuaException(string.Format("bad argument #{0} (function expected, got {1})", stackPos, TypeChecker.TypeNameAt(lua, stackPos)));
         }
 
+        /// <summary>__index of an array: a number reads the element at that 0-based index, "Length" the length.</summary>
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int op_ArrayIndex(IntPtr L)
+        {
+            KeraLua.Lua lua = LuaRuntime.Get(L);
+            Array array = (Array)LuaRuntime.GetObject(lua, 1);
+            if (lua.Type(2) == LuaType.Number)
+                Push(lua, array.GetValue((int)lua.ToInteger(2)));
+            else if (LuaRuntime.ToStr(lua, 2) == "Length")
+                lua.PushInteger(array.Length);
+            else
+                throw new LuaException("field or property " + LuaRuntime.ToStr(lua, 2) + " does not exist");
+            return 1;
+        }
+
         /// <summary>__tostring of registered classes: the object's ToString().</summary>
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int op_ToString(IntPtr L)

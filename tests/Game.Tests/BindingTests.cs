@@ -191,6 +191,9 @@ namespace Game.Tests
             Frames.RunFor(0.15f);
             Assert.Same(second, image.sprite);
             Assert.Equal(true, LuaTest.Eval("(...).isStart", frames)[0]);
+            object[] read = LuaTest.Eval("(...).frames.Length, (...).frames[1]", frames);
+            Assert.Equal(2.0, read[0]);
+            Assert.Same(second, read[1]);
             Assert.Equal(false, LuaTest.Eval("pcall(function(sa) sa.fps = 'fast' end, ...)", frames)[0]);
             GameObject.Destroy(go);
             Frames.Step();

@@ -183,6 +183,7 @@ namespace Game.Tests
                 string[] methods = Device.Calls().Skip(start).Select(c => c.Method).ToArray();
                 Assert.Equal(new[] { "Login", "Logout", "ShowExit", "SetPower", "ShockScreen", "ShowSplash", "Share" }, methods);
                 Assert.Equal("text", Device.Last("Share").Args[1]);
+                Assert.Equal(500, Device.Last("ShockScreen").Args[1]);
                 Assert.IsType<DataStatisticsEmptyImpl>(sdk.GetDataStatistics());
             }
         }
@@ -255,6 +256,9 @@ namespace Game.Tests
             Assert.Equal("s1", info.CMDPwd);
             Assert.True(info.IsAnchor);
             Assert.Equal("a.png", info.Icon);
+            Params.AddPair("qid", "", true);
+            info.GetAccount();
+            Assert.Equal("pw1", info.CMDUserId);
 
             Params.AddPair("pt", "baidu", true);
             Params.AddPair("fcm", "1", true);

@@ -74,14 +74,14 @@ namespace Game.Tests
             Assert.Equal("face1_1_01", image.myRect.GetComponent<Image>().sprite.name);
 
             ChatFace face = chat.AppendFace("face", "#012", 0.2f, new Vector2(40, 40));
-            Assert.Equal(new Vector2(30, -30), face.myRect.anchoredPosition);
+            Assert.Equal(new Vector2(30, -40), face.myRect.anchoredPosition);
             ChatFace next = chat.AppendFace("face", "#012", 0.2f, new Vector2(40, 40));
-            Assert.Equal(new Vector2(0, -60), next.myRect.anchoredPosition);
+            Assert.Equal(new Vector2(0, -70), next.myRect.anchoredPosition);
             Assert.Equal("face1_12_01", Shown(next.myRect.GetComponent<AnimationFace>(), 0.3f)[0]);
 
             next.SetOffset(new Vector2(5, 0));
             next.SetOffset(new Vector2(2, 0));
-            Assert.Equal(new Vector2(2, -60), next.myRect.anchoredPosition);
+            Assert.Equal(new Vector2(2, -70), next.myRect.anchoredPosition);
             Remove(chat);
         }
 
@@ -117,19 +117,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MultilineHeightAndRelayout()
+        public void MultilineHeightAndRelayoutFromTheTopLeft()
         {
-            ChatManager chat = NewChat(1000);
+            ChatManager chat = NewChat(100);
             chat.SetMultilineHeight(40);
-            chat.Append("a");
-            chat.NewLine();
-            ChatText second = chat.Append("b");
+            ChatElement[] runs = { chat.Append("abcdefgh"), chat.AppendImage("face", "face1_1_01"), chat.AppendFace("face", "#012", 0.2f, new Vector2(20, 20)) };
             Assert.Equal(40 * 2 + 20, ((RectTransform)chat.transform).sizeDelta.y);
-            Assert.Equal(new Vector2(0, -50), second.myRect.anchoredPosition);
-            chat.Row = 0;
-            chat.LastPosX = 0;
+            Vector2[] laid = { new Vector2(0, -10), new Vector2(0, -50), new Vector2(30, -50) };
+            Assert.Equal(laid, runs.Select(r => r.myRect.anchoredPosition));
             chat.UpdateChatElement();
-            Assert.Equal(new Vector2(10, -10), second.myRect.anchoredPosition);
+            Assert.Equal(laid, runs.Select(r => r.myRect.anchoredPosition));
+            chat.SetMultilineHeight(30);
+            chat.gameObject.SetActive(false);
+            chat.gameObject.SetActive(true);
+            Frames.RunFor(0.2f);
+            Assert.Equal(new[] { new Vector2(0, -10), new Vector2(0, -40), new Vector2(30, -40) }, runs.Select(r => r.myRect.anchoredPosition));
 
             ChatManager single = NewChat(50);
             single.Init(false);

@@ -171,7 +171,7 @@ namespace Game.Tests
             string message = null;
             int closed = 0;
             UnityDLL.LuaCustom.Lua.lua.DoString("WebMessages = 0 WebClosed = 0 " +
-                "function OnWebMessage() WebMessages = WebMessages + 1 end function OnWebClosed() WebClosed = WebClosed + 1 end");
+                "function OnWebMessage(m) WebMessages = WebMessages + 1 WebMessage = m end function OnWebClosed() WebClosed = WebClosed + 1 end");
             web.SetOnResponseListener(m => message = m);
             web.SetOnClosedListener(() => closed++);
             web.SetOnResponseListenerLua(UnityDLL.LuaCustom.Lua.GetFunction("OnWebMessage"));
@@ -185,7 +185,7 @@ namespace Game.Tests
             page.SendMessage("RecMsg", "close");
             Assert.Equal("paid:1", message);
             Assert.Equal(1, closed);
-            Assert.Equal(new object[] { 1.0, 1.0 }, LuaTest.Eval("WebMessages, WebClosed"));
+            Assert.Equal(new object[] { 1.0, 1.0, "paid:1" }, LuaTest.Eval("WebMessages, WebClosed, WebMessage"));
 
             int closes = Device.Calls().Count(c => c.Method == "CloseWebView");
             web.Close();

@@ -182,7 +182,7 @@ namespace GameCommon
         {
             // Does nothing without "qid". Otherwise cmdUserId is overwritten with the filtered
             // qid.
-            if (paramsMgr.GetValue("qid") == null) return;
+            if (paramsMgr.IsNullOrEmpty("qid")) return;
 
             paramsMgr.AddPair("cmdUserId", ByUtil.GetFilterName(paramsMgr.GetValue("qid")), true);
 

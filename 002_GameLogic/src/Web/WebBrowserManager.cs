@@ -128,9 +128,8 @@ namespace Web
         {
             if (OnResponseEvent != null)
                 OnResponseEvent(msg);
-			// The Lua response callback is called without the message text.
 			if (lua_OnResponseEvent != null)
-				lua_OnResponseEvent.Call();
+				lua_OnResponseEvent.Call(msg);
         }
     }
 }
