@@ -6,19 +6,8 @@ namespace GameNet
     /// <summary>
     /// The connection to the game server chosen at login: TCP to LoginConfig.IP:Port.
     /// </summary>
-    public class GameServer
+    public class GameServer : SingletonObject<GameServer>
     {
-        private static GameServer _instance;
-        public static GameServer Instance
-        {
-            get
-            {
-                if (_instance == null)
-                    _instance = new GameServer();
-                return _instance;
-            }
-        }
-
         private TcpClient client;
 
         public void Connect()
