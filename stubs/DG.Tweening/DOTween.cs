@@ -1,4 +1,4 @@
-// Stand-in for the DOTween tween library (DG.Tweening): only the calls the scripts use; own code.
+// Stand-in for the DOTween tween library (DG.Tweening): move, rotate, scale and anchor tweens with eases and callbacks.
 // Tweens advance on DOTween.ManualUpdate, which the engine stand-in's frame step calls once per frame.
 using System.Collections.Generic;
 using UnityEngine;
@@ -60,7 +60,7 @@ namespace DG.Tweening
         }
 
         // The frame step's contract: advances every live tween by deltaTime.
-        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
+        public static void ManualUpdate(float deltaTime)
         {
             foreach (var t in tweens.ToArray())
             {

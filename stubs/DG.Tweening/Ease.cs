@@ -1,5 +1,5 @@
-// Stand-in for the DOTween tween library (DG.Tweening): the Ease enum and its curves; own code
-// (the common easing formulas).
+// Stand-in for the DOTween tween library (DG.Tweening): the Ease enum and its curves (the common
+// easing formulas).
 using System;
 
 namespace DG.Tweening

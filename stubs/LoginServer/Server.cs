@@ -1,7 +1,7 @@
 // A plain stand-in for the game's login server: the game code calls fixed host names, which reach
 // this server through the standard proxy setting (http_proxy=http://127.0.0.1:PORT). It listens on
 // 127.0.0.1 only, speaks plain HTTP/1.1 (GET, Connection: close) over a TcpListener, and answers
-// every request from that request's own fields. Own code.
+// every request from that request's own fields.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -68,7 +68,7 @@ namespace LuaInterface
         }
     }
 
-    public class LuaTable : IDisposable
+    public class LuaTable
     {
         internal KeraLua.Lua lua;
         internal int reference;
@@ -104,13 +104,6 @@ namespace LuaInterface
             LuaFunction f = lua.Type(-1) == LuaType.Function ? new LuaFunction(lua, LuaRuntime.Ref(lua, -1)) : null;
             lua.Pop(1);
             return f;
-        }
-
-        public void Dispose()
-        {
-            if (lua != null && lua.Handle != IntPtr.Zero)
-                lua.Unref(LuaRegistry.Index, reference);
-            lua = null;
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for tolua's object translator and C-function plumbing (namespace LuaInterface), over KeraLua's Lua 5.4.
 // C# objects live in a handle table; Lua holds full userdata with the handle. Registered LuaCSFunctions are called
 // through Dispatch, which turns a recorded error into a marker return that the Lua-side wrapper raises with error():
-// no Lua error is ever raised from C# (a longjmp through managed frames hangs this machine).
+// no Lua error is ever raised from C#, so no longjmp crosses managed frames.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -8,7 +8,7 @@ using KeraLua;
 
 namespace LuaInterface
 {
-    public class LuaState : IDisposable
+    public class LuaState
     {
         internal KeraLua.Lua L;
         readonly List<string> searchPaths = new List<string>();
@@ -55,10 +55,6 @@ namespace LuaInterface
             L.SetField(-2, "__index");
             L.SetField((int)LuaRegistry.Index, "tolua.arraymt");
             L.SetTop(top);
-        }
-
-        public void Start()
-        {
         }
 
         public void AddSearchPath(string path)
@@ -255,15 +251,6 @@ namespace LuaInterface
         public void LuaSetTop(int top)
         {
             L.SetTop(top);
-        }
-
-        public void Dispose()
-        {
-            if (L != null)
-            {
-                L.Close();
-                L = null;
-            }
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the UC game SDK bridge (UCGameSdk, SDKParams) that AliBabaSdk calls: there is no
 // device or billing service here, so each call is only logged and recorded in UCGameSdk.Calls.
-// Nothing ever answers a payment as paid. Own code, written from the callers.
+// Nothing ever answers a payment as paid.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's Android bridge (UnityEngine.AndroidJavaObject / AndroidJavaClass):
 // there is no device here, so each call is only logged and recorded in AndroidJavaObject.Calls,
-// which tests read to see what would have reached the device. Own code, written from the callers.
+// the list of what would have reached the device.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -85,12 +85,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent);
+            return (T)Cloner.Clone(original);
         }
     }
 
@@ -104,7 +99,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             base.SetName(name);
             m_isAsset = Resources.s_loadingAsset;
@@ -113,9 +108,6 @@ namespace UnityEngine
             m_components.Add(t);
             Engine.RegisterGameObject(this);
             m_lifecycleActive = activeInHierarchy;
-            if (components != null)
-                foreach (Type type in components)
-                    AddComponent(type);
         }
 
         public Transform transform { get { return (Transform)m_components[0]; } }
@@ -312,10 +304,7 @@ namespace UnityEngine
         internal override void SetName(string value) { if (m_gameObject != null) m_gameObject.name = value; else base.SetName(value); }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName, object value = null) { m_gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -358,22 +347,14 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Engine.SendMessageTo(so, "Awake");
-            Engine.SendMessageTo(so, "OnEnable");
-            return so;
+            return (T)Activator.CreateInstance(typeof(T), true);
         }
     }
 
@@ -402,20 +383,9 @@ namespace UnityEngine
     }
 
     /// <summary>Yielded, it holds the coroutine while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
-    /// <summary>Yielded, it holds the coroutine until isDone.</summary>
-    public class AsyncOperation : YieldInstruction
-    {
-        public virtual bool isDone { get { return true; } }
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -447,10 +417,6 @@ namespace UnityEngineInternal
     [AttributeUsage(AttributeTargets.Method)]
     public class TypeInferenceRuleAttribute : Attribute
     {
-        private readonly string m_rule;
-
-        public TypeInferenceRuleAttribute(TypeInferenceRules rule) { m_rule = rule.ToString(); }
-
-        public override string ToString() { return m_rule; }
+        public TypeInferenceRuleAttribute(TypeInferenceRules rule) { }
     }
 }

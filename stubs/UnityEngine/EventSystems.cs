@@ -1,6 +1,6 @@
 // Stand-in for the game engine's UnityEngine.EventSystems: pointer event data, the pointer handler
 // interfaces, ExecuteEvents.Execute (delivers an event to the enabled handlers on a GameObject) and
-// EventSystem.current with a settable "pointer over UI" state. No input module or raycasting.
+// EventSystem.current with its "pointer over UI" state. No input module or raycasting.
 using System;
 using System.Collections.Generic;
 
@@ -21,8 +21,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
@@ -30,7 +28,7 @@ namespace UnityEngine.EventSystems
     {
         private static EventSystem s_current;
 
-        /// <summary>Settable for the stand-in: whether the pointer is over a UI object.</summary>
+        /// <summary>Whether the pointer is over a UI object.</summary>
         public static bool pointerOverUI;
 
         /// <summary>Made on first use (a GameObject "EventSystem").</summary>

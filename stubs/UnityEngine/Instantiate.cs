@@ -1,9 +1,8 @@
 // Stand-in for the game engine's Object.Instantiate: deep clone of a GameObject hierarchy (or of a
 // component's GameObject) with its components. Fields are copied as the engine serializes them
-// (public or [SerializeField], lists, arrays and [Serializable] classes copied deeply);
+// (the engine's own fields, and public or [SerializeField] fields of plain values and objects);
 // references to objects inside the cloned hierarchy point to their clones.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -11,13 +10,12 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject;
             Component comp = original as Component;
-            if (source == null && comp != null) source = comp.gameObject;
-            if (source == null) return CloneOther(original);
+            if (source == null) source = comp.gameObject;
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CreateTree(source, map);
@@ -27,7 +25,6 @@ namespace UnityEngine
                 Component from = pair.Key as Component;
                 if (from != null && !(from is Transform)) CopyFields(from, pair.Value, map);
             }
-            if (parent != null) root.transform.SetParent(parent, false);
             Engine.RefreshActive(root);
             return map[original];
         }
@@ -76,14 +73,6 @@ namespace UnityEngine
             return go;
         }
 
-        private static Object CloneOther(Object original)
-        {
-            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
-            copy.name = original.name + " (Clone)";
-            return copy;
-        }
-
         /// <summary>Copies the fields declared below the engine's base classes.</summary>
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
@@ -94,7 +83,7 @@ namespace UnityEngine
                 {
                     if (!engineType && !IsSerialized(f)) continue;
                     object value;
-                    if (TryCopy(f.GetValue(from), map, engineType, 0, out value)) f.SetValue(to, value);
+                    if (TryCopy(f.GetValue(from), map, engineType, out value)) f.SetValue(to, value);
                 }
             }
         }
@@ -112,7 +101,7 @@ namespace UnityEngine
         }
 
         /// <summary>A copy of the value as the engine would serialize it; false when it isn't serialized.</summary>
-        private static bool TryCopy(object value, Dictionary<Object, Object> map, bool keepOther, int depth, out object copy)
+        private static bool TryCopy(object value, Dictionary<Object, Object> map, bool keepOther, out object copy)
         {
             copy = value;
             if (value == null) return true;
@@ -125,50 +114,7 @@ namespace UnityEngine
             }
             Type type = value.GetType();
             if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType) return true;
-            if (value is Events.UnityEventBase)
-            {
-                copy = Activator.CreateInstance(type, true);
-                return true;
-            }
-            if (depth > 8) return keepOther;
-            Array array = value as Array;
-            if (array != null)
-            {
-                Array a = Array.CreateInstance(type.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    object e;
-                    TryCopy(array.GetValue(i), map, true, depth + 1, out e);
-                    a.SetValue(e, i);
-                }
-                copy = a;
-                return true;
-            }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (object item in (IList)value)
-                {
-                    object e;
-                    TryCopy(item, map, true, depth + 1, out e);
-                    list.Add(e);
-                }
-                copy = list;
-                return true;
-            }
-            bool serializableClass = type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
-                && (type.Namespace == null || !type.Namespace.StartsWith("System"));
-            if (!serializableClass) return keepOther;
-            object c = Activator.CreateInstance(type, true);
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!IsSerialized(f)) continue;
-                    object v;
-                    if (TryCopy(f.GetValue(value), map, false, depth + 1, out v)) f.SetValue(c, v);
-                }
-            copy = c;
-            return true;
+            return keepOther;
         }
     }
 }

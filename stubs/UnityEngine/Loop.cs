@@ -1,6 +1,6 @@
 // Stand-in for the game engine's player loop, driven by an explicit frame step
 // (UnityEngine.Engine.Step), plus UnityEngine.Time, Debug and Application. The lifecycle messages
-// (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) are private methods
+// (Awake, OnEnable, Start, Update, OnGUI, OnDisable) are private methods
 // found by reflection, as the engine finds them.
 using System;
 using System.Collections;
@@ -11,8 +11,8 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>
-    /// The frame loop: Step runs one frame (Start, Update, coroutines, OnGUI, tweens, LateUpdate,
-    /// deferred destroys).
+    /// The frame loop: Step runs one frame (Start, Update, coroutines, OnGUI, tweens, deferred
+    /// destroys).
     /// </summary>
     public static class Engine
     {
@@ -50,11 +50,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in ActiveBehaviours())
                 if (Alive(mb)) Send(mb, "OnGUI");
 
-            try { DG.Tweening.DOTween.ManualUpdate(deltaTime, deltaTime); }
+            try { DG.Tweening.DOTween.ManualUpdate(deltaTime); }
             catch (Exception e) { Debug.LogException(e); }
-
-            foreach (MonoBehaviour mb in ActiveBehaviours())
-                if (mb.m_started && Alive(mb)) Send(mb, "LateUpdate");
 
             RunDestroys();
             Input.EndFrame();
@@ -139,7 +136,7 @@ namespace UnityEngine
             if (mb == null || !mb.m_enabledState) return;
             mb.m_enabledState = false;
             Send(mb, "OnDisable");
-            StopCoroutines(mb, null, null);
+            StopCoroutines(mb);
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -148,8 +145,6 @@ namespace UnityEngine
             if (b.m_enabled) Activate(b);
             else Deactivate(b);
         }
-
-        internal static void SendMessageTo(Object target, string message) { Send(target, message); }
 
         /// <summary>Calls the parameterless message method if the type has one; exceptions are logged.</summary>
         private static void Send(Object target, string message)
@@ -194,15 +189,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine coroutine, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_coroutines)
-            {
-                if (!ReferenceEquals(c.m_owner, owner)) continue;
-                if (coroutine != null && !ReferenceEquals(c, coroutine)) continue;
-                if (routine != null && !ReferenceEquals(c.m_routine, routine)) continue;
-                c.m_done = true;
-            }
+                if (ReferenceEquals(c.m_owner, owner)) c.m_done = true;
         }
 
         /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
@@ -227,7 +217,7 @@ namespace UnityEngine
             WaitForSeconds seconds = wait as WaitForSeconds;
             if (seconds != null) c.m_waitUntil = s_time + seconds.m_Seconds;
             IEnumerator nested = wait as IEnumerator;
-            if (nested != null && !(wait is CustomYieldInstruction))
+            if (nested != null)
                 wait = StartCoroutine(c.m_owner, nested);
             c.m_wait = wait;
         }
@@ -247,8 +237,6 @@ namespace UnityEngine
             if (wait is WaitForSeconds) return s_time >= c.m_waitUntil - 1e-6;
             CustomYieldInstruction custom = wait as CustomYieldInstruction;
             if (custom != null) return !custom.keepWaiting;
-            AsyncOperation op = wait as AsyncOperation;
-            if (op != null) return op.isDone;
             Coroutine child = wait as Coroutine;
             if (child != null) return child.m_done;
             return s_frameCount >= c.m_waitFrame;
@@ -332,8 +320,7 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             Deactivate(mb);
-            StopCoroutines(mb, null, null);
-            if (mb.m_awoken) Send(mb, "OnDestroy");
+            StopCoroutines(mb);
         }
 
         private static void MarkTree(GameObject go)
@@ -349,7 +336,6 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.s_time; } }
         public static float deltaTime { get { return Engine.s_deltaTime; } }
-        public static float unscaledDeltaTime { get { return Engine.s_deltaTime; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float fixedTime { get { return (float)Engine.s_time; } }
     }
@@ -366,7 +352,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
@@ -375,7 +360,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork,
     }
 
@@ -391,7 +375,7 @@ namespace UnityEngine
         /// <summary>The folder "StreamingAssets" beside the running assembly.</summary>
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
-        /// <summary>Settable for the stand-in; a local network by default.</summary>
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>A local network.</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
     }
 }

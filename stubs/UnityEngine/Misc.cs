@@ -1,37 +1,31 @@
 // Stand-in for the game engine's device, rendering and physics surface that the scripts touch:
 // Screen, Cursor, GUI, Input, Camera, Physics2D/Collider2D, Animator, Renderer/SpriteRenderer,
 // UnityEngine.Events (UnityAction, UnityEvent) and UnityEngine.SceneManagement. Nothing is drawn;
-// these keep the state set on them so it can be read back, and the device state is settable.
+// these keep the state set on them so it can be read back.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
     }
 
     public enum CursorMode
     {
         Auto = 0,
-        ForceSoftware = 1,
     }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
 
-        /// <summary>The texture, hot spot and mode of the last SetCursor.</summary>
+        /// <summary>The texture of the last SetCursor.</summary>
         public static Texture2D current { get; private set; }
-        public static Vector2 hotspot { get; private set; }
-        public static CursorMode mode { get; private set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             current = texture;
-            Cursor.hotspot = hotspot;
-            mode = cursorMode;
         }
     }
 
@@ -48,7 +42,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Mouse state set by the host (test or example); "down this frame" clears after the next Step.</summary>
+    /// <summary>Mouse position and buttons; "down this frame" clears after the next Step.</summary>
     public static class Input
     {
         private static readonly bool[] s_held = new bool[3];
@@ -159,29 +153,15 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material m_material;
-        private bool m_ownMaterial;
 
-        public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return m_material; }
-            set { m_material = value; m_ownMaterial = false; }
-        }
-
-        /// <summary>Reading it gives this renderer its own copy of the shared material.</summary>
+        /// <summary>This renderer's material, made on first read.</summary>
         public Material material
         {
             get
             {
-                if (!m_ownMaterial)
-                {
-                    m_material = m_material != null ? new Material(m_material) : new Material();
-                    m_ownMaterial = true;
-                }
+                if (m_material == null) m_material = new Material();
                 return m_material;
             }
-            set { m_material = value; m_ownMaterial = true; }
         }
     }
 
@@ -195,16 +175,11 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public abstract class UnityEventBase
-    {
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         private readonly List<UnityAction> m_listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-
 
         public void RemoveAllListeners() { m_listeners.Clear(); }
 

@@ -1,7 +1,7 @@
 // Stand-in for the game engine's web requests: UnityEngine.Networking.UnityWebRequest (a GET
 // through one shared HttpClient, which honours the standard http_proxy environment variable, or a
 // file:// read) and UnityEngine.WWW built on it. The work runs on a background task; a coroutine
-// that yields the request waits in the frame loop until it is done.
+// that yields the WWW waits in the frame loop until it is done.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -10,56 +10,39 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler
-    {
-        public byte[] data { get; internal set; }
-        public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
-    }
-
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-        public override bool isDone { get { return webRequest.isDone; } }
-    }
-
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         private static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
         private volatile bool m_done;
+        private readonly string m_url;
+        internal byte[] m_data;
 
-        public string url { get; set; }
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
-        public long responseCode { get; private set; }
         /// <summary>Null on success; set on a failed connection, a missing file or a non-2xx status.</summary>
         public string error { get; private set; }
         public bool isDone { get { return m_done; } }
 
-        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url) { m_url = url; }
 
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public void SendWebRequest()
         {
             Task.Run(Run);
-            return new UnityWebRequestAsyncOperation { webRequest = this };
         }
 
         private async Task Run()
         {
             try
             {
-                if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+                if (m_url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
                 {
-                    string path = Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? uri.LocalPath : url.Substring(7);
-                    downloadHandler.data = File.ReadAllBytes(path);
+                    string path = Uri.TryCreate(m_url, UriKind.Absolute, out Uri uri) ? uri.LocalPath : m_url.Substring(7);
+                    m_data = File.ReadAllBytes(path);
                 }
                 else
                 {
-                    using (HttpResponseMessage rsp = await s_http.GetAsync(url))
+                    using (HttpResponseMessage rsp = await s_http.GetAsync(m_url))
                     {
-                        responseCode = (long)rsp.StatusCode;
-                        downloadHandler.data = await rsp.Content.ReadAsByteArrayAsync();
+                        m_data = await rsp.Content.ReadAsByteArrayAsync();
                         if (!rsp.IsSuccessStatusCode) error = (int)rsp.StatusCode + " " + rsp.ReasonPhrase;
                     }
                 }
@@ -70,30 +53,27 @@ namespace UnityEngine.Networking
             }
             m_done = true;
         }
-
-        public void Dispose() { }
     }
 }
 
 namespace UnityEngine
 {
     /// <summary>A GET (or file:// read) started on construction; yield it to wait until it is done.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly Networking.UnityWebRequest m_request;
         private Texture2D m_texture;
 
         public WWW(string url)
         {
-            m_request = Networking.UnityWebRequest.Get(url);
+            m_request = new Networking.UnityWebRequest(url);
             m_request.SendWebRequest();
         }
 
-        public string url { get { return m_request.url; } }
         public bool isDone { get { return m_request.isDone; } }
         public override bool keepWaiting { get { return !m_request.isDone; } }
         public string error { get { return isDone ? m_request.error : null; } }
-        public byte[] bytes { get { return (isDone ? m_request.downloadHandler.data : null) ?? new byte[0]; } }
+        public byte[] bytes { get { return (isDone ? m_request.m_data : null) ?? new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         /// <summary>A texture of the PNG's size, or a small blank one when the data is no PNG.</summary>
@@ -105,7 +85,5 @@ namespace UnityEngine
                 return m_texture;
             }
         }
-
-        public void Dispose() { }
     }
 }

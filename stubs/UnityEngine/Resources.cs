@@ -1,5 +1,5 @@
-// Stand-in for the game engine's UnityEngine.Resources (completing the first commit's partial
-// class), and the asset types it loads: Texture/Texture2D, Sprite, Font, Material, AssetBundle.
+// Stand-in for the game engine's UnityEngine.Resources (the rest of the partial class in
+// Resources.bindings.cs), and the asset types it loads: Texture/Texture2D, Sprite, Font, Material, AssetBundle.
 // Assets are files under the folder "Resources" beside the running assembly; the extension decides
 // the kind: .asset (JSON of a ScriptableObject), .prefab (JSON of a GameObject template), .png,
 // .ttf. Loaded prefabs are assets: not in the scene, no lifecycle until instantiated.
@@ -111,8 +111,6 @@ namespace UnityEngine
                     ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                     so.name = name;
-                    Engine.SendMessageTo(so, "Awake");
-                    Engine.SendMessageTo(so, "OnEnable");
                     asset = so;
                     break;
                 case ".prefab":
@@ -162,9 +160,7 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1,
-        Trilinear = 2,
     }
 
     public partial class Texture : Object
@@ -199,8 +195,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         private Sprite() { }
 
@@ -208,16 +202,12 @@ namespace UnityEngine
         {
             Sprite s = new Sprite();
             s.texture = texture;
-            s.rect = rect;
-            s.pivot = pivot;
             return s;
         }
     }
 
     public sealed class Font : Object
     {
-        public Font() { }
-
         public Font(string name) { this.name = name; }
     }
 
@@ -227,16 +217,6 @@ namespace UnityEngine
         private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
         private readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
         private readonly Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
-
-        public Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            m_floats = new Dictionary<string, float>(source.m_floats);
-            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
-            m_scales = new Dictionary<string, Vector2>(source.m_scales);
-        }
 
         public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
 
@@ -269,16 +249,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Holds the bytes it was loaded from; nothing is unpacked.</summary>
+    /// <summary>Nothing is unpacked.</summary>
     public sealed class AssetBundle : Object
     {
-        public byte[] bytes { get; private set; }
-
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
-            AssetBundle bundle = new AssetBundle();
-            bundle.bytes = binary;
-            return bundle;
+            return new AssetBundle();
         }
     }
 }

@@ -84,12 +84,6 @@ namespace UnityEngine
             set { m_localScale = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value); }
-        }
-
         /// <summary>World position: parent position + parent rotation * (parent scale * local), up the chain.</summary>
         public Vector3 position
         {

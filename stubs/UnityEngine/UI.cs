@@ -35,13 +35,11 @@ namespace UnityEngine.UI
 
     public enum HorizontalWrapMode
     {
-        Wrap = 0,
         Overflow = 1,
     }
 
     public enum VerticalWrapMode
     {
-        Truncate = 0,
         Overflow = 1,
     }
 

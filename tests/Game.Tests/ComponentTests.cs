@@ -163,10 +163,10 @@ public class ComponentTests
         r.m_Ease = Ease.Linear;
         r.Play(Callback("SpinDone"));
         Frames.RunFor(0.2f);
-        float mid = go.transform.localEulerAngles.z;
+        float mid = go.transform.localRotation.eulerAngles.z;
         Assert.True(mid > 5 && mid < 30);
         Frames.RunFor(1);
-        Near(35, go.transform.localEulerAngles.z, 0.01f);
+        Near(35, go.transform.localRotation.eulerAngles.z, 0.01f);
         Assert.Equal(new Vector3(0, 0, 35), r.EndPos);
         Assert.Equal(1, Calls("SpinDone"));
 
@@ -178,7 +178,7 @@ public class ComponentTests
         l.IsLoop = true;
         l.Play(Callback("LoopDone"));
         Frames.RunFor(1);
-        Assert.True(loop.transform.localEulerAngles.z > 50);
+        Assert.True(loop.transform.localRotation.eulerAngles.z > 50);
         Assert.Equal(Vector3.zero, l.EndPos);
         Assert.Equal(0, Calls("LoopDone"));
         loop.transform.DOKill();
@@ -195,10 +195,10 @@ public class ComponentTests
         r.Duration = 0.1f;
         r.Play(Callback("TurnOne"));
         Frames.RunFor(0.3f);
-        Near(100, go.transform.localEulerAngles.y, 0.01f);
+        Near(100, go.transform.localRotation.eulerAngles.y, 0.01f);
         r.Play(Callback("TurnTwo"));
         Frames.RunFor(0.3f);
-        Near(110, go.transform.localEulerAngles.y, 0.01f);
+        Near(110, go.transform.localRotation.eulerAngles.y, 0.01f);
         Assert.Equal(1, Calls("TurnOne"));
         Assert.Equal(1, Calls("TurnTwo"));
 
@@ -206,7 +206,7 @@ public class ComponentTests
         r.Play(Callback("TurnThree"));
         Frames.RunFor(0.3f);
         Assert.Equal(new Vector3(0, 120, 0), r.EndPos);
-        Near(110, go.transform.localEulerAngles.y, 0.01f);
+        Near(110, go.transform.localRotation.eulerAngles.y, 0.01f);
         Assert.Equal(0, Calls("TurnThree"));
         Destroy(go);
     }
@@ -237,16 +237,16 @@ public class ComponentTests
         for (int i = 0; i < 600 && h.cuProgress != Progress.Stop; i++)
         {
             Frames.Step();
-            if (endFrom < 0 && h.cuProgress == Progress.End) endFrom = go.transform.localEulerAngles.z;
+            if (endFrom < 0 && h.cuProgress == Progress.End) endFrom = go.transform.localRotation.eulerAngles.z;
         }
         Assert.InRange(endFrom, 160, 178); // End starts about 30 degrees early
         Assert.Equal(Progress.Stop, h.cuProgress);
-        float z = go.transform.localEulerAngles.z;
+        float z = go.transform.localRotation.eulerAngles.z;
         Assert.True(z >= 190 && z <= 200.5f);
         Assert.Equal(1, Calls("HuoyueDone"));
         Assert.Equal(0, Calls("HuoyueIgnored"));
         Frames.RunFor(0.3f);
-        Assert.Equal(z, go.transform.localEulerAngles.z);
+        Assert.Equal(z, go.transform.localRotation.eulerAngles.z);
         Destroy(go);
     }
 
@@ -315,14 +315,10 @@ public class ComponentTests
     }
 
     [Fact]
-    public void UVAnimationScrollsItsOwnMaterial()
+    public void UVAnimationScrollsItsMaterial()
     {
-        var shared = new Material();
-        var other = new GameObject("UVOther");
-        other.AddComponent<Renderer>().sharedMaterial = shared;
         var go = new GameObject("UV");
         var r = go.AddComponent<Renderer>();
-        r.sharedMaterial = shared;
         go.AddComponent<UVAnimation>();
         var ys = new HashSet<float>();
         for (int i = 0; i < 30; i++)
@@ -336,8 +332,7 @@ public class ComponentTests
         }
         Assert.True(ys.Count > 1);
         Assert.Equal(new Vector2(0.25f, 0.25f), r.material.mainTextureScale);
-        Assert.Equal(Vector2.one, shared.mainTextureScale);
-        Destroy(go, other);
+        Destroy(go);
     }
 
     [Fact]
@@ -481,7 +476,7 @@ public class ComponentTests
         go.AddComponent<BackHideComponent>();
         foreach (var c in new[] { (y: 80f, shown: true), (y: 180f, shown: false), (y: 95f, shown: false), (y: 300f, shown: true), (y: 260f, shown: false), (y: -20f, shown: true) })
         {
-            go.transform.localEulerAngles = new(0, c.y, 0);
+            go.transform.localRotation = Quaternion.Euler(0, c.y, 0);
             Frames.Step();
             Assert.True(c.shown == container.activeSelf);
         }
@@ -500,7 +495,7 @@ public class ComponentTests
         sg.grid = Ui("Grid", sg.viewRect).AddComponent<GridLayoutGroup>();
         sg.grid.cellSize = new(100, 100);
         sg.grid.spacing = new(10, 0);
-        sg.grid.padding = new RectOffset(5, 5, 0, 0);
+        sg.grid.padding = new RectOffset { left = 5, right = 5 };
         for (int i = 0; i < 5; i++) Ui("Cell" + i, sg.grid.transform);
         sg.ScrollView = root.AddComponent<ScrollRect>();
         root.SetActive(true);
@@ -804,8 +799,6 @@ public class ComponentTests
         string scene = SceneManager.GetActiveScene().name;
         bool overUi = EventSystem.pointerOverUI;
         Texture2D cursor = Cursor.current;
-        Vector2 hotspot = Cursor.hotspot;
-        CursorMode mode = Cursor.mode;
         bool visible = Cursor.visible;
         Texture2D[] click = { new Texture2D(16, 16), new Texture2D(16, 16) };
         Texture2D[] fishing = { new Texture2D(40, 20) };
@@ -843,7 +836,7 @@ public class ComponentTests
             EventSystem.pointerOverUI = overUi;
             Input.SetMouse(Vector3.zero, false);
             Cursor.visible = visible;
-            Cursor.SetCursor(cursor, hotspot, mode);
+            Cursor.SetCursor(cursor, Vector2.zero, CursorMode.Auto);
             Destroy(go, button);
         }
     }

@@ -22,7 +22,6 @@ namespace UnityDLL.LuaCustom
                 return;
             lua = new LuaState();
             lua.AddSearchPath(Path.Combine(AppContext.BaseDirectory, "Lua"));
-            lua.Start();
             LuaBinder.Bind(lua);
             lua.DoFile("Main.lua");
         }
