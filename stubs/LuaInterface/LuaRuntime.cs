@@ -186,11 +186,6 @@ namespace LuaInterface
 
         static void PushMetatable(KeraLua.Lua lua, Type type)
         {
-            if (type.IsArray)
-            {
-                lua.GetField(LuaRegistry.Index, "tolua.arraymt");
-                return;
-            }
             lua.GetField(LuaRegistry.Index, "tolua.mts");
             for (Type t = type; t != null; t = t.BaseType)
             {

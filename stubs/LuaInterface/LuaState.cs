@@ -45,15 +45,17 @@ namespace LuaInterface
             LuaRuntime.PushFunction(L, ToLua.op_ToString);
             CallLib(1, 1);
             L.SetField((int)LuaRegistry.Index, "tolua.objmt");
-            // Arrays: the plain metatable with an __index that reads a 0-based element or Length.
-            L.GetField(-1, "plain_mt");
+            // Arrays, found through their base type System.Array: the plain metatable with an __index that reads a
+            // 0-based element or Length.
+            L.GetField(-1, "mts");
+            L.GetField(-2, "plain_mt");
             LuaRuntime.PushFunction(L, ToLua.op_ToString);
             CallLib(1, 1);
-            L.GetField(-2, "wrap");
+            L.GetField(-3, "wrap");
             LuaRuntime.PushFunction(L, ToLua.op_ArrayIndex);
             CallLib(1, 1);
             L.SetField(-2, "__index");
-            L.SetField((int)LuaRegistry.Index, "tolua.arraymt");
+            L.SetField(-2, LuaRuntime.Key(typeof(Array)));
             L.SetTop(top);
         }
 
