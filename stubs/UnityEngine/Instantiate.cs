@@ -88,7 +88,8 @@ namespace UnityEngine
             }
         }
 
-        private static bool IsBase(Type t)
+        /// <summary>The engine's base classes, whose own fields are not serialized.</summary>
+        internal static bool IsBase(Type t)
         {
             return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)
                 || t == typeof(ScriptableObject) || t == typeof(Transform) || t == typeof(object);

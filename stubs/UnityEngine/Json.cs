@@ -40,8 +40,7 @@ namespace UnityEngine
         private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             List<Type> chain = new List<Type>();
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(ScriptableObject)
-                && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = type; t != null && !Cloner.IsBase(t); t = t.BaseType)
                 chain.Insert(0, t);
             foreach (Type t in chain)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
