@@ -172,7 +172,6 @@ public class ChatManager : MonoBehaviour
 
     void OnEnable()
     {
-        StartCoroutine(UpdateData());
     }
     /// <summary>
     /// Resets the cursor to the top-left after 0.1 s and re-lays every element.

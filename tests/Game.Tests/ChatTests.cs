@@ -61,6 +61,14 @@ namespace Game.Tests
             Assert.Equal((Color)new Color32(255, 128, 0, 128), texts[1].color);
             Assert.Equal(new string('_', 20), texts[0].transform.GetChild(0).GetComponent<Text>().text);
             Assert.Equal(new string('_', 6), texts[1].transform.GetChild(0).GetComponent<Text>().text);
+
+            // Hiding and showing the chat leaves the wrapped text and a following image in place.
+            Assert.Equal(new Vector2(60, -40), chat.AppendImage("face", "face1_1_02").myRect.anchoredPosition);
+            Vector2[] shown = Enumerable.Range(0, chat.transform.childCount).Select(i => ((RectTransform)chat.transform.GetChild(i)).anchoredPosition).ToArray();
+            chat.gameObject.SetActive(false);
+            chat.gameObject.SetActive(true);
+            Frames.RunFor(0.2f);
+            Assert.Equal(shown, Enumerable.Range(0, chat.transform.childCount).Select(i => ((RectTransform)chat.transform.GetChild(i)).anchoredPosition));
             Remove(chat);
         }
 
@@ -128,9 +136,7 @@ namespace Game.Tests
             chat.UpdateChatElement();
             Assert.Equal(laid, runs.Select(r => r.myRect.anchoredPosition));
             chat.SetMultilineHeight(30);
-            chat.gameObject.SetActive(false);
-            chat.gameObject.SetActive(true);
-            Frames.RunFor(0.2f);
+            chat.UpdateChatElement();
             Assert.Equal(new[] { new Vector2(0, -10), new Vector2(0, -40), new Vector2(30, -40) }, runs.Select(r => r.myRect.anchoredPosition));
 
             ChatManager single = NewChat(50);
