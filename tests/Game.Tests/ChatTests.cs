@@ -26,6 +26,11 @@ namespace Game.Tests
             return Enumerable.Range(0, chat.transform.childCount).Select(i => chat.transform.GetChild(i).GetComponent<Text>()).Where(t => t != null).ToArray();
         }
 
+        private static Vector2[] Positions(ChatManager chat)
+        {
+            return Enumerable.Range(0, chat.transform.childCount).Select(i => ((RectTransform)chat.transform.GetChild(i)).anchoredPosition).ToArray();
+        }
+
         private static void Remove(Component component)
         {
             GameObject.Destroy(component.gameObject);
@@ -64,11 +69,11 @@ namespace Game.Tests
 
             // Hiding and showing the chat leaves the wrapped text and a following image in place.
             Assert.Equal(new Vector2(60, -40), chat.AppendImage("face", "face1_1_02").myRect.anchoredPosition);
-            Vector2[] shown = Enumerable.Range(0, chat.transform.childCount).Select(i => ((RectTransform)chat.transform.GetChild(i)).anchoredPosition).ToArray();
+            Vector2[] shown = Positions(chat);
             chat.gameObject.SetActive(false);
             chat.gameObject.SetActive(true);
             Frames.RunFor(0.2f);
-            Assert.Equal(shown, Enumerable.Range(0, chat.transform.childCount).Select(i => ((RectTransform)chat.transform.GetChild(i)).anchoredPosition));
+            Assert.Equal(shown, Positions(chat));
             Remove(chat);
         }
 
