@@ -61,7 +61,7 @@ public class AliBabaSdk : BaseSDK {
 		map.Add ("signType", "MD5");
 		// 获取签名
 		string content = GetSign (map);
-		string url = "http://login.fishgame.example/api/fish/simplified/ali/pay/sign" + "?content=" + content;
+		string url = "https://login.fishgame.example/api/fish/simplified/ali/pay/sign" + "?content=" + content;
 		NotificationManager.Get ().StartCoroutine(getData ( url, (string x) => {
 			Debug.Log("返回数据" + x );
 			map.Add ("sign", x);

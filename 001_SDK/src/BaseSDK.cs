@@ -5,8 +5,8 @@ namespace SDK
 {
 public class BaseSDK : ISDKPlatform{
 	//此处存SDK的公共部分
-    public const string LoginIP = "http://login.fishgame.example"; // 登录服务器IP
-    public const string PayIP = "http://login.fishgame.example"; // 支付服务器IP
+    public const string LoginIP = "https://login.fishgame.example"; // 登录服务器IP
+    public const string PayIP = "https://login.fishgame.example"; // 支付服务器IP
     
 	protected AndroidJavaClass javaClass;
 	protected AndroidJavaObject unityJavaObject;

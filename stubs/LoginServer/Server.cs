@@ -1,14 +1,19 @@
 // A plain stand-in for the game's login server: the game code calls fixed host names, which reach
-// this server through the standard proxy setting (http_proxy=http://127.0.0.1:PORT). It listens on
-// 127.0.0.1 only, speaks plain HTTP/1.1 (GET, Connection: close) over a TcpListener, and answers
-// every request from that request's own fields.
+// this server through the standard proxy settings (https_proxy and http_proxy=http://127.0.0.1:PORT).
+// It listens on 127.0.0.1 only, speaks HTTP/1.1 (GET, Connection: close) over a TcpListener, and
+// answers every request from that request's own fields. An https request comes as a CONNECT
+// tunnel, in which the server speaks TLS with a certificate for the named host, signed by a CA it
+// makes at start (CaPem: the client trusts it through the standard SSL_CERT_FILE setting). The
+// game's paths are answered over TLS only; plain HTTP gets 403, but for the node report.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -21,11 +26,15 @@ namespace LoginServer
         readonly Thread acceptThread;
         volatile bool stopped;
         int answered;
+        readonly X509Certificate2 ca;
+        readonly Dictionary<string, X509Certificate2> hostCertificates = new Dictionary<string, X509Certificate2>();
 
         public int Port { get; }
         public int GamePort { get; }
         // How many requests have been answered so far.
         public int RequestCount { get { return answered; } }
+        // The CA that signs the host certificates, in PEM, for the client to trust.
+        public string CaPem { get { return ca.ExportCertificatePem(); } }
 
         Server(int port, int gamePort)
         {
@@ -33,6 +42,10 @@ namespace LoginServer
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             GamePort = gamePort;
+            var caRequest = new CertificateRequest("CN=LoginServer stand-in CA", ECDsa.Create(ECCurve.NamedCurves.nistP256), HashAlgorithmName.SHA256);
+            caRequest.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+            caRequest.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign, true));
+            ca = caRequest.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
             acceptThread = new Thread(AcceptLoop) { IsBackground = true, Name = "LoginServer" };
             acceptThread.Start();
         }
@@ -83,22 +96,21 @@ namespace LoginServer
             {
                 try
                 {
-                    var stream = client.GetStream();
-                    var reader = new StreamReader(stream, Encoding.ASCII, false, 4096, true);
-                    string requestLine = reader.ReadLine();
-                    if (string.IsNullOrEmpty(requestLine)) return;
-                    string host = "";
-                    string line;
-                    while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+                    Stream stream = client.GetStream();
+                    string method, host, target;
+                    if (!ReadRequest(stream, out method, out host, out target)) return;
+                    bool secure = method == "CONNECT";
+                    if (secure)
                     {
-                        int colon = line.IndexOf(':');
-                        if (colon > 0 && line.Substring(0, colon).Trim().Equals("Host", StringComparison.OrdinalIgnoreCase))
-                            host = line.Substring(colon + 1).Trim();
+                        // The tunnel's target is host:443; the request inside it follows the handshake.
+                        host = target.Split(':')[0];
+                        byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+                        stream.Write(established, 0, established.Length);
+                        var tls = new SslStream(stream);
+                        tls.AuthenticateAsServer(CertificateFor(host));
+                        stream = tls;
+                        if (!ReadRequest(stream, out method, out _, out target)) return;
                     }
-
-                    string[] parts = requestLine.Split(' ');
-                    string method = parts[0];
-                    string target = parts.Length > 1 ? parts[1] : "/";
                     // A proxied request carries the absolute URI; a direct one only the path.
                     if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
                     {
@@ -110,13 +122,18 @@ namespace LoginServer
                     int q = target.IndexOf('?');
                     string path = q < 0 ? target : target.Substring(0, q);
                     string query = q < 0 ? "" : target.Substring(q + 1);
-                    Console.WriteLine(method + " " + host + " " + path + " " + query);
+                    Console.WriteLine(method + " " + (secure ? "https://" : "http://") + host + " " + path + " " + query);
 
                     int status;
                     string body;
                     if (method != "GET")
                     {
                         status = 405;
+                        body = "";
+                    }
+                    else if (!secure && path != "/node")
+                    {
+                        status = 403;
                         body = "";
                     }
                     else
@@ -133,10 +150,50 @@ namespace LoginServer
             }
         }
 
+        // Reads a request line and its headers; false when the peer sent nothing.
+        static bool ReadRequest(Stream stream, out string method, out string host, out string target)
+        {
+            var reader = new StreamReader(stream, Encoding.ASCII, false, 4096, true);
+            string requestLine = reader.ReadLine();
+            method = host = target = "";
+            if (string.IsNullOrEmpty(requestLine)) return false;
+            string line;
+            while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+            {
+                int colon = line.IndexOf(':');
+                if (colon > 0 && line.Substring(0, colon).Trim().Equals("Host", StringComparison.OrdinalIgnoreCase))
+                    host = line.Substring(colon + 1).Trim();
+            }
+            string[] parts = requestLine.Split(' ');
+            method = parts[0];
+            target = parts.Length > 1 ? parts[1] : "/";
+            return true;
+        }
+
+        // A certificate for host, signed by the CA, made once per host.
+        X509Certificate2 CertificateFor(string host)
+        {
+            lock (hostCertificates)
+            {
+                X509Certificate2 cert;
+                if (hostCertificates.TryGetValue(host, out cert)) return cert;
+                ECDsa key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+                var request = new CertificateRequest("CN=" + host, key, HashAlgorithmName.SHA256);
+                var names = new SubjectAlternativeNameBuilder();
+                names.AddDnsName(host);
+                request.CertificateExtensions.Add(names.Build());
+                request.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
+                byte[] serial = BitConverter.GetBytes(DateTime.UtcNow.Ticks);
+                cert = request.Create(ca, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddMonths(6), serial).CopyWithPrivateKey(key);
+                hostCertificates[host] = cert;
+                return cert;
+            }
+        }
+
         static void WriteResponse(Stream stream, int status, string body)
         {
             byte[] content = Encoding.UTF8.GetBytes(body);
-            string reason = status == 200 ? "OK" : status == 400 ? "Bad Request" : status == 404 ? "Not Found" : "Method Not Allowed";
+            string reason = status == 200 ? "OK" : status == 400 ? "Bad Request" : status == 403 ? "Forbidden" : status == 404 ? "Not Found" : "Method Not Allowed";
             string head = "HTTP/1.1 " + status + " " + reason + "\r\n"
                 + "Content-Type: text/plain; charset=utf-8\r\n"
                 + "Content-Length: " + content.Length + "\r\n"
@@ -204,7 +261,7 @@ namespace LoginServer
                     return;
                 }
                 body = Pairs(
-                    "login_api", "http://login.fishgame.example/app.php/api/fish/simplified/plat" + platId + "/phone/login",
+                    "login_api", "https://login.fishgame.example/app.php/api/fish/simplified/plat" + platId + "/phone/login",
                     "server_id", platId);
             }
             else if (path == "/node")

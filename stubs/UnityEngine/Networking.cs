@@ -1,5 +1,5 @@
 // Stand-in for the game engine's web requests: UnityEngine.Networking.UnityWebRequest (a GET
-// through one shared HttpClient, which honours the standard http_proxy environment variable, or a
+// through one shared HttpClient, which honours the standard http_proxy and https_proxy settings, or a
 // file:// read) and UnityEngine.WWW built on it. The work runs on a background task; a coroutine
 // that yields the WWW waits in the frame loop until it is done.
 using System;

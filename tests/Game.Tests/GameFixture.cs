@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using GameCommon;
 using GameLogic;
@@ -12,8 +13,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// One run of the program for all tests: the login-server stand-in in this process, reached
-    /// through the proxy setting as the README's start does, and the Launcher started as the example
-    /// starts it.
+    /// through the proxy settings and trusted through SSL_CERT_FILE as the README's start does, and
+    /// the Launcher started as the example starts it.
     /// </summary>
     public class GameFixture : IDisposable
     {
@@ -22,6 +23,9 @@ namespace Game.Tests
         public GameFixture()
         {
             Server = LoginServer.Server.Start(0);
+            // The run's SSL_CERT_FILE (test.runsettings) is where the client reads the CAs it trusts.
+            File.WriteAllText(Environment.GetEnvironmentVariable("SSL_CERT_FILE"), Server.CaPem);
+            Environment.SetEnvironmentVariable("https_proxy", "http://127.0.0.1:" + Server.Port);
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
             Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
             new GameObject("Launcher").AddComponent<Launcher>();

@@ -13,7 +13,7 @@ namespace GameCommon
 
         public const string test_url = "http://203.0.113.14:8071/app_dev.php/api/lieyu/simplified/ios/loginApi";
 
-        public const string formal_url = "http://web.login.example/app.php/api/lieyu/simplified/ios/loginApi";
+        public const string formal_url = "https://web.login.example/app.php/api/lieyu/simplified/ios/loginApi";
 
         public static string LoginAPI;
 
