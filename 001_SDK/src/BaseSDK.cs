@@ -42,12 +42,20 @@ public class BaseSDK : ISDKPlatform{
 	{
 		Debug.Log ("getData参数");
 		Debug.Log (url == null ? null : url.Split ('?')[0]);
-		WWW w = new WWW(url);
-		yield return w;
-
-		if(callback != null)
+		using (WWW w = new WWW(url))
 		{
-			callback(w.text);
+			yield return w;
+
+			// A failed request (no connection or an error status) is not passed on as an answer.
+			if (!string.IsNullOrEmpty(w.error))
+			{
+				Debug.LogError ("getData: " + w.error);
+				yield break;
+			}
+			if(callback != null)
+			{
+				callback(w.text);
+			}
 		}
 	}
 

@@ -59,7 +59,7 @@ namespace UnityEngine.Networking
 namespace UnityEngine
 {
     /// <summary>A GET (or file:// read) started on construction; yield it to wait until it is done.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly Networking.UnityWebRequest m_request;
         private Texture2D m_texture;
@@ -84,6 +84,12 @@ namespace UnityEngine
                 if (m_texture == null) m_texture = Texture2D.FromImage(bytes);
                 return m_texture;
             }
+        }
+
+        /// <summary>Releases the downloaded data.</summary>
+        public void Dispose()
+        {
+            m_request.m_data = null;
         }
     }
 }

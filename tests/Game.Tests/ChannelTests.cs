@@ -45,20 +45,36 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void IqiyiLoginWithAnEmptyAnswerGoesNoFurther()
+        /// <summary>Sends a login that the server answers and checks that nothing after it ran.</summary>
+        private static void LoginGoesNoFurther(EOnlineVersionType channel, string data)
         {
-            using (new UseChannel(EOnlineVersionType.Iqiyi))
+            using (new UseChannel(channel))
             {
                 int before = LuaTest.Handoff("LoginValdara");
                 Params.AddPair("cmdUserId", "before", true);
                 int requests = GameFixture.Server.RequestCount;
-                UseChannel.Send("RecLogin", "u9::1700000000");
+                UseChannel.Send("RecLogin", data);
                 Assert.True(Frames.RunUntil(() => GameFixture.Server.RequestCount > requests));
                 System.Threading.Thread.Sleep(300);
                 Frames.Step(3);
                 Assert.Equal(before, LuaTest.Handoff("LoginValdara"));
                 Assert.Equal("before", SingletonObject<GlobalInfo>.Instance.CMDUserId);
+            }
+        }
+
+        [Fact]
+        public void LoginWithAnEmptyOrFailedAnswerGoesNoFurther()
+        {
+            LoginGoesNoFurther(EOnlineVersionType.Iqiyi, "u9::1700000000");
+            // The server answers 404 to a login path it doesn't know.
+            LoginDataInterface.LoginAPI = "https://login.fishgame.example/app.php/api/fish/simplified/baidu/phone/missing";
+            try
+            {
+                LoginGoesNoFurther(EOnlineVersionType.Baidu, "access9:u9");
+            }
+            finally
+            {
+                LoginDataInterface.LoginAPI = null;
             }
         }
 
