@@ -4,7 +4,7 @@ using System;
 namespace SDK{
 public class AnZhiSdk:BaseSDK
 {
-    private string BakUrl = "/app_dev.php/api/fish/simplified/anzhi/phone/login"; // 测试使用
+    private string BakUrl = "/app.php/api/fish/simplified/anzhi/phone/login";
 	
 	public AnZhiSdk():base()
 	{
