@@ -42,6 +42,14 @@ namespace Game.Tests
             config.OnlineVersionType = EOnlineVersionType._2144;
             Assert.Null(config.OnlineVersionInfo.SDKClassName);
             Assert.Equal(4, config.Cur_Platform_Flag);
+
+            // An asset with more entries than the enums have values keeps them all.
+            config.PlatformInfos.Add(new PlatformInfo());
+            config.PlatformInfos[0].OnlineVersionInfos.Add(new OnlineVersionInfo());
+            Assert.True(System.Threading.Tasks.Task.Run(config.Init).Wait(5000));
+            Assert.Equal(5, config.PlatformInfos.Count);
+            Assert.Equal(25, config.PlatformInfos[0].OnlineVersionInfos.Count);
+            Assert.Equal("kept", config.PlatformInfos[0].OnlineVersionInfos[0].AppName);
         }
 
         [Fact]

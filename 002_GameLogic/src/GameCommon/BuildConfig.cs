@@ -109,9 +109,9 @@ namespace GameCommon
                 PlatformInfos = new List<PlatformInfo>();
             }
 
-            // Empty entries are appended until the count matches. Entries already set in the asset
-            // are kept in place.
-            while (PlatformInfos.Count != platformMax)
+            // Empty entries are appended while there are fewer than that. Entries already set in the
+            // asset are kept in place, extra ones included.
+            while (PlatformInfos.Count < platformMax)
             {
                 PlatformInfos.Add(new PlatformInfo());
             }
@@ -121,7 +121,7 @@ namespace GameCommon
                 if (platformInfo.OnlineVersionInfos == null)
                     platformInfo.OnlineVersionInfos = new List<OnlineVersionInfo>();
 
-                while (platformInfo.OnlineVersionInfos.Count != onlineVersionMax)
+                while (platformInfo.OnlineVersionInfos.Count < onlineVersionMax)
                 {
                     platformInfo.OnlineVersionInfos.Add(new OnlineVersionInfo());
                 }
