@@ -596,6 +596,9 @@ public class ComponentTests
         Frames.RunFor(0.2f);
         Assert.False(cut.activeSelf);
         Assert.Null(GameObject.Find("Cut_UI"));
+        UICut.CutIn(false, 0.1f); // after Hide: shown again
+        Frames.RunFor(0.2f);
+        Assert.True(cut.activeSelf);
         Destroy(cut, holder);
     }
 

@@ -15,6 +15,7 @@ namespace GameLogic
     public class UICut : MonoBehaviour
     {
         private static Animator animatorCutting;
+        private static GameObject goCutting;
         public void Init()
         {
         }
@@ -113,9 +114,9 @@ namespace GameLogic
 
         public static void Show()
         {
-            // The lookup by name depends on CreateInstance renaming the clone. GameObject.Find
-            // skips inactive objects, so Show cannot re-enable an overlay that Hide turned off.
-            GameObject go = GameObject.Find("Cut_UI");
+            // The overlay that CreateInstance made: GameObject.Find skips inactive objects, so a
+            // lookup by name could not re-enable an overlay that Hide turned off.
+            GameObject go = goCutting;
 
             if (null != go)
             {
@@ -134,8 +135,8 @@ namespace GameLogic
         }
 
         /// <summary>
-        /// Each call makes a new clone and moves the static animator to it, so calling it twice
-        /// leaves two objects named "Cut_UI".
+        /// Each call makes a new clone and moves the static animator and Show to it, so calling it
+        /// twice leaves two objects named "Cut_UI".
         /// </summary>
         public static void CreateInstance()
         {
@@ -144,6 +145,7 @@ namespace GameLogic
             // The rename drops Unity's "(Clone)" suffix so the Find calls in Show and Hide can
             // match the name.
             go.name = "Cut_UI";
+            goCutting = go;
             animatorCutting = go.GetComponentInChildren<Animator>();
         }
     }
