@@ -285,9 +285,9 @@ public class ScrollGrid : MonoBehaviour
 
         if (gridTrans != null)
         {
-            // Amount counts only active children. The sizes are refreshed whenever it differs from
-            // the total child count.
-            if (Amount != gridTrans.childCount)
+            // Amount counts only active children. The sizes are refreshed whenever that count
+            // changes.
+            if (Amount != GetCount())
             {
                 Amount = GetCount();
                 UpdateGridWidth();

@@ -539,6 +539,12 @@ public class ComponentTests
         Click(sg.RightButton);
         Frames.RunFor(0.3f);
         Assert.Equal(-220f, grid.anchoredPosition.x);
+
+        sg.grid.transform.GetChild(4).gameObject.SetActive(false); // one cell fewer: page 1 is the last
+        Click(sg.LeftButton);
+        Frames.RunFor(0.3f);
+        Assert.Equal(-110f, grid.anchoredPosition.x);
+        Assert.False(right.activeSelf);
         Destroy(root);
     }
 
