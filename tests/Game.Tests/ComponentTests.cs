@@ -629,6 +629,12 @@ public class ComponentTests
         Assert.Equal(1, confirmed);
         Assert.Equal(0, cancelled);
         Assert.False(box.gameObject.activeSelf);
+
+        box.Show("fourth", null, () => box.Show("fifth", null, null)); // a callback shows the next message
+        box.btnCancel.onClick.Invoke();
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal("fifth", box.txtContent.text);
+        box.Hide();
     }
 
     [Fact]

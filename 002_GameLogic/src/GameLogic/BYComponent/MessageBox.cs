@@ -35,16 +35,17 @@ namespace GameLogic.BYComponent
             btnCancel.onClick.RemoveAllListeners();
             btnConfirm.onClick.AddListener(new UnityEngine.Events.UnityAction(() =>
             {
+                // Each button hides the box, then runs its callback, if any, which may show the
+                // box again.
+                Hide();
                 if (onConfirm != null)
                     onConfirm();
-                // Each button runs its callback, if any, then hides the box.
-                Hide();
             }));
             btnCancel.onClick.AddListener(new UnityEngine.Events.UnityAction(() =>
             {
+                Hide();
                 if (onCancel != null)
                     onCancel();
-                Hide();
             }));
 
             txtContent.text = content;
