@@ -7,8 +7,8 @@ public class ImagePro : Image
     bool flag;
     /// <summary>
     /// The hit is re-tested only on the frame the left button goes down; other frames return the
-    /// last result, false at first. It counts only if the 2D collider under the mouse belongs to
-    /// this object.
+    /// last result, false at first. It counts only if there is a 2D collider under the mouse and it
+    /// belongs to this object.
     /// </summary>
     public override bool IsRaycastLocationValid(Vector2 V, Camera C)
     {
@@ -25,6 +25,10 @@ public class ImagePro : Image
                 {
                     flag = false;
                 }
+            }
+            else
+            {
+                flag = false;
             }
         }
         return flag;

@@ -787,6 +787,14 @@ public class ComponentTests
             Assert.True(Valid()); // no new click: last result
             Input.SetMouse(new Vector3(1200, 1000, 0), true);
             Assert.False(Valid());
+            Frames.Step();
+            Input.SetMouseButton(0, false);
+            Input.SetMouse(new Vector3(1010, 990, 0), true);
+            Assert.True(Valid());
+            Frames.Step();
+            Input.SetMouseButton(0, false);
+            Input.SetMouse(new Vector3(500, 500, 0), true); // no collider there
+            Assert.False(Valid());
         }
         finally
         {
