@@ -85,6 +85,7 @@ namespace Game.Tests
             string path = TempFile("a.bundle");
             File.WriteAllBytes(path, scrambled);
             Assert.NotNull(Util.LoadBundle(path));
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose(); // closed again
 
             AssetBundle loaded = null;
             GameLogic.Launcher.Instance.StartCoroutine(Util.LoadBundleAsync(path, b => loaded = b));

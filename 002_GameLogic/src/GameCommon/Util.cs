@@ -437,6 +437,7 @@ namespace GameCommon
             var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] buf = new byte[fs.Length];
             fs.Read(buf, 0, (int)fs.Length);
+            fs.Close();
             Sign(buf, buf.Length);
             return AssetBundle.LoadFromMemory(buf);
         }
