@@ -51,10 +51,8 @@ namespace GameLogic
                     break;
                 case AnimationType.Tween_Move:
 
-                    // This sets the world position to a value that was read as a local position,
-                    // so the object jumps whenever the parent is not at the origin with no
-                    // rotation or scale.
-                    transform.position = StartPos;
+                    // StartPos was read as a local position, so it is set back as one.
+                    transform.localPosition = StartPos;
                     transform.DOMove(EndPos, Duration).SetEase(m_Ease);
 
                     break;
@@ -83,7 +81,7 @@ namespace GameLogic
                     break;
                 case AnimationType.Tween_Move:
 
-                    transform.position = StartPos;
+                    transform.localPosition = StartPos;
                     transform.DOMove(EndPos, Duration).SetEase(m_Ease).OnComplete(delegate
                     {
                         // This runs when the tween completes, so it never runs if the tween is
