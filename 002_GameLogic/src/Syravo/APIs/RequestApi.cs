@@ -78,6 +78,16 @@ namespace Syravo.APIs
         private SyravoAuthHandler syravoAuthHandler;
         private Syravo.Common.SyravoCore syravoCore;
         private bool getImageUseAuthentication;
+        /// <summary>
+        /// Set when a call of that kind has started its one retry after a 401; a new call clears it.
+        /// </summary>
+        private bool retriedAddComment;
+        private bool retriedCreateRequest;
+        private bool retriedGetAllRequests;
+        private bool retriedGetComments;
+        private bool retriedGetRequest;
+        private bool retriedSatisfactionRating;
+        private bool retriedGetImage;
         private UpdateRequestWrapper wrapperAddComment;
         private CreateRequestWrapper wrapperCreateRequest;
         private CustomerSatisfactionRatingWrapper _wrapperCustomerSatisfactionRating;
@@ -106,6 +116,7 @@ namespace Syravo.APIs
             wrapperAddComment = wrapper;
             clientIdentifierAddComment = clientIdentifier;
             userAgentAddComment = userAgent;
+            retriedAddComment = false;
             // The false flag asks for a normal token lookup. The 401 path below calls GetAuth with
             // true after the stored user info has been deleted.
             StartCoroutine(syravoAuthHandler.GetAuth(AddComment, false));
@@ -118,7 +129,8 @@ namespace Syravo.APIs
         /// Sends the comment once a token is known, as a PUT to the request with the last comment
         /// included in the reply. With JWT authentication, a 401 deletes the stored user info and
         /// starts a fresh sign-in. That attempt is then abandoned without calling back, because the
-        /// retry run reports the result instead.
+        /// retry run reports the result instead. A call retries once; the retry's own 401 reaches
+        /// the callback as an auth error.
         /// </summary>
         public IEnumerator AddComment(
             SyravoResponse<SyravoAuthenticatedUser> authResponse,
@@ -209,18 +221,19 @@ namespace Syravo.APIs
                             // The saved user info is deleted on every 401, in both auth modes, so
                             // the next call has to sign in again.
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedAddComment)
                             {
                                 // The retry re-enters through the private bridge and reads the
                                 // stored fields. If another AddComment was started in the
                                 // meantime, the retry sends that call's arguments and uses its
                                 // callback.
+                                retriedAddComment = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(AddComment, true));
                                 yield break;
                             }
 
-                            // Outside JWT mode no retry happens. The 401 is passed to the callback
-                            // flagged as an auth error.
+                            // Outside JWT mode, or once the call's one retry is spent, the 401 is
+                            // passed to the callback flagged as an auth error.
                             result.ErrorResponse.IsAuthError = true;
                         }
                     }
@@ -230,12 +243,12 @@ namespace Syravo.APIs
                     SyravoUtils.CheckErrorAndAssign<RequestResponse>(null, e.Message, result);
                 }
 
-                // Also covers a 401 whose handling threw after the retry had started. In JWT mode
-                // a 401 never reaches the callback from this run, so the callback is not invoked
-                // twice.
+                // Also covers a 401 whose handling threw after the retry had started: a JWT-mode 401
+                // not handed on as an auth error is left to the retry, so the callback is not
+                // invoked twice.
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
                 callback.Invoke(result);
             }
@@ -281,6 +294,7 @@ namespace Syravo.APIs
                 }
             }
 
+            retriedCreateRequest = false;
             StartCoroutine(syravoAuthHandler.GetAuth(CreateRequest, false));
 
             yield return null;
@@ -367,12 +381,13 @@ namespace Syravo.APIs
                             result.ErrorResponse.Status == 401)
                         {
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedCreateRequest)
                             {
                                 // The retry reads the stored wrapper, so it resends the same
                                 // ticket. Because the user info has just been deleted, the
                                 // anonymous identity set in the entry method is not reapplied
                                 // here.
+                                retriedCreateRequest = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(CreateRequest, true));
                                 yield break;
                             }
@@ -388,7 +403,7 @@ namespace Syravo.APIs
 
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
 
                 callback.Invoke(result);
@@ -416,6 +431,7 @@ namespace Syravo.APIs
             clientIdentifierGetAllRequests = clientIdentifier;
             userAgentGetAllRequests = userAgent;
 
+            retriedGetAllRequests = false;
             StartCoroutine(syravoAuthHandler.GetAuth(GetAllRequests, false));
 
             yield return null;
@@ -531,8 +547,13 @@ namespace Syravo.APIs
                             result.ErrorResponse.Status == 401)
                         {
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedGetAllRequests)
+                            {
+                                retriedGetAllRequests = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(GetAllRequests, true));
+                            }
+                            else if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                                result.ErrorResponse.IsAuthError = true;
                         }
                     }
                 }
@@ -541,11 +562,11 @@ namespace Syravo.APIs
                     SyravoUtils.CheckErrorAndAssign<RequestsResponse>(null, e.Message, result);
                 }
 
-                // Any JWT-mode 401 ends here without calling back, whether or not a retry was
-                // started above.
+                // A JWT-mode 401 ends here without calling back while its retry runs; the retry's
+                // own 401 reaches the callback as an auth error.
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
 
                 callback.Invoke(result);
@@ -571,6 +592,7 @@ namespace Syravo.APIs
             sinceGetComments = since;
             userAgentGetComments = userAgent;
 
+            retriedGetComments = false;
             StartCoroutine(syravoAuthHandler.GetAuth(GetComments, false));
 
             yield return null;
@@ -673,8 +695,9 @@ namespace Syravo.APIs
                             result.ErrorResponse.Status == 401)
                         {
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedGetComments)
                             {
+                                retriedGetComments = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(GetComments, true));
                                 yield break;
                             }
@@ -690,7 +713,7 @@ namespace Syravo.APIs
 
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
 
                 callback.Invoke(result);
@@ -857,6 +880,7 @@ namespace Syravo.APIs
             userAgentGetRequest = userAgent;
             includeGetRequest = include;
 
+            retriedGetRequest = false;
             StartCoroutine(syravoAuthHandler.GetAuth(GetRequest, false));
 
             yield return null;
@@ -943,8 +967,9 @@ namespace Syravo.APIs
                             result.ErrorResponse.Status == 401)
                         {
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedGetRequest)
                             {
+                                retriedGetRequest = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(GetRequest, true));
                                 yield break;
                             }
@@ -960,7 +985,7 @@ namespace Syravo.APIs
 
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
 
                 callback.Invoke(result);
@@ -1062,6 +1087,7 @@ namespace Syravo.APIs
             clientIdentifierSatisfactionRating = clientIdentifier;
             userAgentSatisfactionResult = userAgent;
             _wrapperCustomerSatisfactionRating = wrapper;
+            retriedSatisfactionRating = false;
             StartCoroutine(syravoAuthHandler.GetAuth(CustomerSatisfactionRating, false));
             yield return null;
         }
@@ -1142,8 +1168,9 @@ namespace Syravo.APIs
                             result.ErrorResponse.Status == 401)
                         {
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedSatisfactionRating)
                             {
+                                retriedSatisfactionRating = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(CustomerSatisfactionRating, true));
                                 yield break;
                             }
@@ -1159,7 +1186,7 @@ namespace Syravo.APIs
 
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
 
                 callback.Invoke(result);
@@ -1188,6 +1215,7 @@ namespace Syravo.APIs
             userAgentGetImage = userAgent;
             getImageUseAuthentication = useAuthentication;
 
+            retriedGetImage = false;
             StartCoroutine(syravoAuthHandler.GetAuth(GetImage, false));
 
             yield return null;
@@ -1277,11 +1305,12 @@ namespace Syravo.APIs
                             result.ErrorResponse.Status == 401)
                         {
                             syravoAuthHandler.DeleteUserInfo();
-                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value)
+                            if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && !retriedGetImage)
                             {
                                 // The retry reads the stored useAuthentication flag. A call made
                                 // with authentication off can still get here on a 401 and start a
                                 // new sign-in.
+                                retriedGetImage = true;
                                 StartCoroutine(syravoAuthHandler.GetAuth(GetImage, true));
                                 yield break;
                             }
@@ -1297,7 +1326,7 @@ namespace Syravo.APIs
 
                 if (syravoCore.syravoSettings.Core.Authentication == SyravoAuthType.Jwt.Value && result.IsError && result.ErrorResponse.IsHttpError)
                 {
-                    if (result.ErrorResponse.Status == 401) yield break;
+                    if (result.ErrorResponse.Status == 401 && !result.ErrorResponse.IsAuthError) yield break;
                 }
 
                 callback.Invoke(result);
