@@ -161,7 +161,9 @@ namespace Syravo.APIs
                     SyravoUtils.CheckErrorAndAssign<object>(www, "", result);
                     if (!result.IsError)
                     {
+                        // Answered here, so the callback after this block is not run a second time.
                         callback(result);
+                        yield break;
                     }
                 }
                 catch (Exception e)
