@@ -189,8 +189,10 @@ public class AnimationFace : Image
         }
         catch (System.Exception ex)
         {
-            // After an exception, loading still goes on with FaceName as it was.
+            // After an exception (fewer than three characters after '#'), loading ends with no
+            // frames, as for the other malformed names.
             Debug.Log("ssssssssssssssssssssssssssssssssssss");
+            return;
         }
             
         

@@ -8,6 +8,8 @@ public class GuideEvent : MonoBehaviour, IPointerClickHandler
 
     public void AddEvent(LuaFunction lf)
     {
+        if (lff != null)
+            lff.Dispose();
         lff = lf;
     }
 
@@ -21,7 +23,15 @@ public class GuideEvent : MonoBehaviour, IPointerClickHandler
         {
             lff.Call();
             lff.Dispose();
+            lff = null;
         }
         Destroy(this);
+    }
+
+    // A callback that no click ran is released with the component.
+    void OnDestroy()
+    {
+        if (lff != null)
+            lff.Dispose();
     }
 }

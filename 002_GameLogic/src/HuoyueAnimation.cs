@@ -81,6 +81,8 @@ public class HuoyueAnimation : MonoBehaviour
     {
         start = false;
         cuProgress = PlayProgress.Stop;
+        // Ends the phase timer too, so it cannot move a later Play's progress early.
+        StopAllCoroutines();
     }
 
     void Update()

@@ -27,8 +27,11 @@ public class ScrollGrid : MonoBehaviour
 
     private void OnEnable()
     {
-        // OnEnable runs before Start, so grid and both buttons must already be assigned here. Each
-        // time the object is enabled, the grid snaps back to the first page.
+        // OnEnable runs before Start, so both buttons must already be assigned here; grid falls
+        // back to this object's GridLayoutGroup, as in Start. Each time the object is enabled, the
+        // grid snaps back to the first page.
+        if (grid == null)
+            grid = GetComponent<GridLayoutGroup>();
         gridTrans = grid.transform as RectTransform;
         LeftButton.gameObject.SetActive(false);
         RightButton.gameObject.SetActive(true);

@@ -39,6 +39,8 @@ public class SpriteAnimation : MonoBehaviour
     {
 
         if (!isStart) return;
+        // fps can be set after Start (from Lua), so the frame time follows it.
+        time = 1.0f / fps;
         timer += Time.deltaTime;
         // After a loop wraps, playback pauses for interval seconds. timer restarts so the next
         // frame gets its full duration.

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's player loop, driven by an explicit frame step
 // (UnityEngine.Engine.Step), plus UnityEngine.Time, Debug and Application. The lifecycle messages
-// (Awake, OnEnable, Start, Update, OnGUI, OnDisable) are private methods
+// (Awake, OnEnable, Start, Update, OnGUI, OnDisable, OnDestroy) are private methods
 // found by reflection, as the engine finds them.
 using System;
 using System.Collections;
@@ -321,6 +321,7 @@ namespace UnityEngine
             if (mb == null) return;
             Deactivate(mb);
             StopCoroutines(mb);
+            if (mb.m_awoken) Send(mb, "OnDestroy");
         }
 
         private static void MarkTree(GameObject go)
