@@ -451,6 +451,7 @@ namespace GameCommon
 
             Debug.Log("path:" + path + "\tLoadBundleAsync Size:" + www.bytes.Length);
             var buff = www.bytes;
+            www.Dispose();
             Sign(buff, buff.Length);
             callback(AssetBundle.LoadFromMemory(buff));
         }

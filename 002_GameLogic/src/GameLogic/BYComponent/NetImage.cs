@@ -105,6 +105,7 @@ namespace GameLogic.BYComponent
                     }
                     Image.sprite = buffer[_url];
                 }
+                www.Dispose();
             }
         }
     }

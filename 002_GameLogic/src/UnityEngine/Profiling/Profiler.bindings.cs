@@ -9,7 +9,7 @@ namespace UnityEngine.Profiling
 	{
 		[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[WrapperlessIcall]
-		public static extern int GetRuntimeMemorySizeLong(UnityEngine.Object o);
+		public static extern long GetRuntimeMemorySizeLong(UnityEngine.Object o);
 		[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[WrapperlessIcall]
 		public static extern int GetRuntimeMemorySize(UnityEngine.Object o);
