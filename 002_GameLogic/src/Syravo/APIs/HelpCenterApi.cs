@@ -149,6 +149,12 @@ namespace Syravo.APIs
             {
                 SyravoUtils.CheckErrorAndAssign<object>(null, e.Message, result);
             }
+            // A failed sign-in is passed on, and the request is not sent.
+            if (authResponse.IsError)
+            {
+                result.IsError = true;
+                result.ErrorResponse = authResponse.ErrorResponse;
+            }
             if (!result.IsError)
             {
                 // Execution resumes here once the request has completed. Unity does this inside
@@ -218,6 +224,12 @@ namespace Syravo.APIs
             catch (Exception e)
             {
                 SyravoUtils.CheckErrorAndAssign<VoteResponse>(null, e.Message, result);
+            }
+            // A failed sign-in is passed on, and the request is not sent.
+            if (authResponse.IsError)
+            {
+                result.IsError = true;
+                result.ErrorResponse = authResponse.ErrorResponse;
             }
             if (!result.IsError)
             {
@@ -932,6 +944,12 @@ namespace Syravo.APIs
             catch (Exception e)
             {
                 SyravoUtils.CheckErrorAndAssign<VoteResponse>(null, e.Message, result);
+            }
+            // A failed sign-in is passed on, and the request is not sent.
+            if (authResponse.IsError)
+            {
+                result.IsError = true;
+                result.ErrorResponse = authResponse.ErrorResponse;
             }
             if (!result.IsError)
             {

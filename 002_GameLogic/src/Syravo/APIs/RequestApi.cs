@@ -633,10 +633,9 @@ namespace Syravo.APIs
                         headerParams.Add("Authorization", String.Format("Bearer {0}", authResponse.Result.AccessToken));
 
                     if (id != null) queryParams.Add("id", Configuration.ParameterToString(id)); // path parameter
-                    // The value is formatted as it is given, and "T" and "Z" are copied as literal
-                    // characters. No conversion to UTC is done here, so a local time would be sent
-                    // labelled as UTC.
-                    if (since != null) path += "&since=" + ((DateTime)since).ToString("yyyy-MM-ddTHH:mm:ssZ");
+                    // The value is sent in UTC, with the invariant culture's calendar and ':'
+                    // separator; "T" and "Z" are copied as literal characters.
+                    if (since != null) path += "&since=" + ((DateTime)since).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture);
                     if (userAgent != null) headerParams.Add("User-Agent", Configuration.ParameterToString(userAgent));
 
                     // prepare http post body
