@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 1, 7 and 8: the start, the build config, and each Lua binding used from Lua.</summary>
+    /// <summary>The start, the build config, and each Lua binding used from Lua.</summary>
     [Collection("Game")]
     public class BindingTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 2 to 6: channel login, payment, session calls, login data, server selection.</summary>
+    /// <summary>Channel login, payment, session calls, login data, server selection.</summary>
     [Collection("Game")]
     public class ChannelTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 9 and 10: chat rich text, animated faces, the word filter and sprite lookup.</summary>
+    /// <summary>Chat rich text, animated faces, the word filter and sprite lookup.</summary>
     [Collection("Game")]
     public class ChatTests
     {

@@ -21,7 +21,7 @@ using Progress = HuoyueAnimation.PlayProgress;
 
 namespace Game.Tests;
 
-/// <summary>Jobs 13 to 17: tweens, frame animations, layout, transitions and dialogs, input helpers.</summary>
+/// <summary>Tweens, frame animations, layout, transitions and dialogs, input helpers.</summary>
 [Collection("Game")]
 public class ComponentTests
 {
@@ -69,7 +69,7 @@ public class ComponentTests
         Assert.True(Math.Abs(expected - actual) <= tolerance, "expected " + expected + " got " + actual);
     }
 
-    // ---- job 13: tweens ----
+    // ---- tweens ----
 
     [Fact]
     public void PositionAnimationAutoPlaysToTheWrittenBackEndAndCallsBackOnce()
@@ -250,7 +250,7 @@ public class ComponentTests
         Destroy(go);
     }
 
-    // ---- job 14: frame animations ----
+    // ---- frame animations ----
 
     private static Sprite[] Faces()
     {
@@ -423,7 +423,7 @@ public class ComponentTests
         Destroy(go);
     }
 
-    // ---- job 15: layout and paging ----
+    // ---- layout and paging ----
 
     [Fact]
     public void SizeFitterSumsChildrenOnCountChange()
@@ -568,7 +568,7 @@ public class ComponentTests
         Destroy(go);
     }
 
-    // ---- job 16: transitions and dialogs ----
+    // ---- transitions and dialogs ----
 
     [Fact]
     public void UICutPlaysAfterDelayAndTweenShowsThenHides()
@@ -714,7 +714,7 @@ public class ComponentTests
         Assert.Empty(tm.tasks);
     }
 
-    // ---- job 17: input helpers ----
+    // ---- input helpers ----
 
     [Fact]
     public void ToggleSleepCoolsDownAndResetsWhenDisabled()

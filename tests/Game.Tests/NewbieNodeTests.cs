@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 11: the newbie node report, over HTTP when not connected and through Lua when connected.</summary>
+    /// <summary>The newbie node report, over HTTP when not connected and through Lua when connected.</summary>
     [Collection("Game")]
     public class NewbieNodeTests : IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 12 and 18: the resource-file utilities, LuaTime, DebugWatch, Debugger, GlobalValdara,
+    /// The resource-file utilities, LuaTime, DebugWatch, Debugger, GlobalValdara,
     /// MacAddress, and the web page bridge.
     /// </summary>
     [Collection("Game")]
