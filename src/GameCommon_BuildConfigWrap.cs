@@ -13,39 +13,39 @@ public class GameCommon_BuildConfigWrap
 		// ScriptableObject is given as the base so that members registered for it stay reachable
 		// from Lua on BuildConfig values.
 		L.BeginClass(typeof(BuildConfig), typeof(UnityEngine.ScriptableObject), null);
-		L.RegFunction("Init", new LuaCSFunction(Init));
-		L.RegFunction("GetBuildString", new LuaCSFunction(GetBuildString));
-		L.RegFunction("New", new LuaCSFunction(_CreateGameCommon_BuildConfig));
-		L.RegFunction("__eq", new LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("BuildType", new LuaCSFunction(get_BuildType), new LuaCSFunction(set_BuildType));
-		L.RegVar("DebugMode", new LuaCSFunction(get_DebugMode), new LuaCSFunction(set_DebugMode));
-		L.RegVar("OuterNet", new LuaCSFunction(get_OuterNet), new LuaCSFunction(set_OuterNet));
-		L.RegVar("UpdateMode", new LuaCSFunction(get_UpdateMode), new LuaCSFunction(set_UpdateMode));
-		L.RegVar("UpdatePackager", new LuaCSFunction(get_UpdatePackager), new LuaCSFunction(set_UpdatePackager));
-		L.RegVar("DefaultIP", new LuaCSFunction(get_DefaultIP), new LuaCSFunction(set_DefaultIP));
-		L.RegVar("InputServerIP", new LuaCSFunction(get_InputServerIP), new LuaCSFunction(set_InputServerIP));
-		L.RegVar("InputServerPort", new LuaCSFunction(get_InputServerPort), new LuaCSFunction(set_InputServerPort));
-		L.RegVar("InputServerId", new LuaCSFunction(get_InputServerId), new LuaCSFunction(set_InputServerId));
-		L.RegVar("GameFrameRate", new LuaCSFunction(get_GameFrameRate), new LuaCSFunction(set_GameFrameRate));
-		L.RegVar("OnlineVersionType", new LuaCSFunction(get_OnlineVersionType), new LuaCSFunction(set_OnlineVersionType));
-		L.RegVar("PlatformSelect", new LuaCSFunction(get_PlatformSelect), new LuaCSFunction(set_PlatformSelect));
-		L.RegVar("Cur_Online_Version_Flag", new LuaCSFunction(get_Cur_Online_Version_Flag), new LuaCSFunction(set_Cur_Online_Version_Flag));
-		L.RegVar("LoginJson", new LuaCSFunction(get_LoginJson), new LuaCSFunction(set_LoginJson));
-		L.RegVar("ExtName", new LuaCSFunction(get_ExtName), new LuaCSFunction(set_ExtName));
-		L.RegVar("PlatformInfos", new LuaCSFunction(get_PlatformInfos), new LuaCSFunction(set_PlatformInfos));
+		L.RegFunction("Init", Init);
+		L.RegFunction("GetBuildString", GetBuildString);
+		L.RegFunction("New", _CreateGameCommon_BuildConfig);
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("BuildType", get_BuildType, set_BuildType);
+		L.RegVar("DebugMode", get_DebugMode, set_DebugMode);
+		L.RegVar("OuterNet", get_OuterNet, set_OuterNet);
+		L.RegVar("UpdateMode", get_UpdateMode, set_UpdateMode);
+		L.RegVar("UpdatePackager", get_UpdatePackager, set_UpdatePackager);
+		L.RegVar("DefaultIP", get_DefaultIP, set_DefaultIP);
+		L.RegVar("InputServerIP", get_InputServerIP, set_InputServerIP);
+		L.RegVar("InputServerPort", get_InputServerPort, set_InputServerPort);
+		L.RegVar("InputServerId", get_InputServerId, set_InputServerId);
+		L.RegVar("GameFrameRate", get_GameFrameRate, set_GameFrameRate);
+		L.RegVar("OnlineVersionType", get_OnlineVersionType, set_OnlineVersionType);
+		L.RegVar("PlatformSelect", get_PlatformSelect, set_PlatformSelect);
+		L.RegVar("Cur_Online_Version_Flag", get_Cur_Online_Version_Flag, set_Cur_Online_Version_Flag);
+		L.RegVar("LoginJson", get_LoginJson, set_LoginJson);
+		L.RegVar("ExtName", get_ExtName, set_ExtName);
+		L.RegVar("PlatformInfos", get_PlatformInfos, set_PlatformInfos);
 		// Both _instance and Instance are exposed. Setting _instance from Lua replaces the shared
 		// object that BuildConfig.Instance may hand out.
-		L.RegVar("_instance", new LuaCSFunction(get__instance), new LuaCSFunction(set__instance));
+		L.RegVar("_instance", get__instance, set__instance);
 		// A null setter makes this and the names below read-only from Lua; assigning to them
 		// raises an error in the script.
-		L.RegVar("Cur_Platform_Flag", new LuaCSFunction(get_Cur_Platform_Flag), null);
-		L.RegVar("Instance", new LuaCSFunction(get_Instance), null);
-		L.RegVar("OnlineVersionInfo", new LuaCSFunction(get_OnlineVersionInfo), null);
-		L.RegVar("ProgramVersion", new LuaCSFunction(get_ProgramVersion), null);
-		L.RegVar("AppName", new LuaCSFunction(get_AppName), null);
-		L.RegVar("DownloadUrl", new LuaCSFunction(get_DownloadUrl), null);
-		L.RegVar("LoginProgram", new LuaCSFunction(get_LoginProgram), null);
+		L.RegVar("Cur_Platform_Flag", get_Cur_Platform_Flag, null);
+		L.RegVar("Instance", get_Instance, null);
+		L.RegVar("OnlineVersionInfo", get_OnlineVersionInfo, null);
+		L.RegVar("ProgramVersion", get_ProgramVersion, null);
+		L.RegVar("AppName", get_AppName, null);
+		L.RegVar("DownloadUrl", get_DownloadUrl, null);
+		L.RegVar("LoginProgram", get_LoginProgram, null);
 		L.EndClass();
 	}
 

@@ -11,18 +11,18 @@ public class ShaderPropertyWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(ShaderProperty), typeof(UnityEngine.MonoBehaviour), null);
-		L.RegFunction("SetNum", new LuaInterface.LuaCSFunction(SetNum));
+		L.RegFunction("SetNum", SetNum);
 		// Routes Lua == to UnityEngine.Object equality rather than raw reference identity.
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
 		// Each property gets both a getter and a setter, so scripts can read and assign all of
 		// them.
-		L.RegVar("material", new LuaInterface.LuaCSFunction(get_material), new LuaInterface.LuaCSFunction(set_material));
-		L.RegVar("MaxTime", new LuaInterface.LuaCSFunction(get_MaxTime), new LuaInterface.LuaCSFunction(set_MaxTime));
-		L.RegVar("AddTime", new LuaInterface.LuaCSFunction(get_AddTime), new LuaInterface.LuaCSFunction(set_AddTime));
-		L.RegVar("InitTime", new LuaInterface.LuaCSFunction(get_InitTime), new LuaInterface.LuaCSFunction(set_InitTime));
-		L.RegVar("TimeFlag", new LuaInterface.LuaCSFunction(get_TimeFlag), new LuaInterface.LuaCSFunction(set_TimeFlag));
-		L.RegVar("Num", new LuaInterface.LuaCSFunction(get_Num), new LuaInterface.LuaCSFunction(set_Num));
+		L.RegVar("material", get_material, set_material);
+		L.RegVar("MaxTime", get_MaxTime, set_MaxTime);
+		L.RegVar("AddTime", get_AddTime, set_AddTime);
+		L.RegVar("InitTime", get_InitTime, set_InitTime);
+		L.RegVar("TimeFlag", get_TimeFlag, set_TimeFlag);
+		L.RegVar("Num", get_Num, set_Num);
 		L.EndClass();
 	}
 

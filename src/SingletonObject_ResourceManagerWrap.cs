@@ -10,10 +10,10 @@ public class SingletonObject_ResourceManagerWrap
 	{
 		// The explicit third argument sets the Lua-visible class name.
 		L.BeginClass(typeof(SingletonObject<ResourceManager>), typeof(object), "SingletonObject_ResourceManager");
-		L.RegFunction("New", new LuaInterface.LuaCSFunction(_CreateSingletonObject_ResourceManager));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.RegFunction("New", _CreateSingletonObject_ResourceManager);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
 		// Instance has no setter, so assigning to it from Lua raises an error.
-		L.RegVar("Instance", new LuaInterface.LuaCSFunction(get_Instance), null);
+		L.RegVar("Instance", get_Instance, null);
 		L.EndClass();
 	}
 

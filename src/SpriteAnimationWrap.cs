@@ -6,15 +6,15 @@ public class SpriteAnimationWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(SpriteAnimation), typeof(UnityEngine.MonoBehaviour), null);
-		L.RegFunction("Play", new LuaInterface.LuaCSFunction(Play));
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
-		L.RegVar("frames", new LuaInterface.LuaCSFunction(get_frames), new LuaInterface.LuaCSFunction(set_frames));
-		L.RegVar("fps", new LuaInterface.LuaCSFunction(get_fps), new LuaInterface.LuaCSFunction(set_fps));
-		L.RegVar("interval", new LuaInterface.LuaCSFunction(get_interval), new LuaInterface.LuaCSFunction(set_interval));
-		L.RegVar("isLoop", new LuaInterface.LuaCSFunction(get_isLoop), new LuaInterface.LuaCSFunction(set_isLoop));
-		L.RegVar("playOnStart", new LuaInterface.LuaCSFunction(get_playOnStart), new LuaInterface.LuaCSFunction(set_playOnStart));
-		L.RegVar("isStart", new LuaInterface.LuaCSFunction(get_isStart), new LuaInterface.LuaCSFunction(set_isStart));
+		L.RegFunction("Play", Play);
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
+		L.RegVar("frames", get_frames, set_frames);
+		L.RegVar("fps", get_fps, set_fps);
+		L.RegVar("interval", get_interval, set_interval);
+		L.RegVar("isLoop", get_isLoop, set_isLoop);
+		L.RegVar("playOnStart", get_playOnStart, set_playOnStart);
+		L.RegVar("isStart", get_isStart, set_isStart);
 		L.EndClass();
 	}
 

@@ -6,19 +6,19 @@ public class Thrift_Transport_TTransportWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(Thrift.Transport.TTransport), typeof(object), null);
-		L.RegFunction("Peek", new LuaInterface.LuaCSFunction(Peek));
-		L.RegFunction("Open", new LuaInterface.LuaCSFunction(Open));
-		L.RegFunction("Close", new LuaInterface.LuaCSFunction(Close));
-		L.RegFunction("Read", new LuaInterface.LuaCSFunction(Read));
-		L.RegFunction("ReadAll", new LuaInterface.LuaCSFunction(ReadAll));
-		L.RegFunction("Write", new LuaInterface.LuaCSFunction(Write));
-		L.RegFunction("Flush", new LuaInterface.LuaCSFunction(Flush));
-		L.RegFunction("BeginFlush", new LuaInterface.LuaCSFunction(BeginFlush));
-		L.RegFunction("EndFlush", new LuaInterface.LuaCSFunction(EndFlush));
-		L.RegFunction("Dispose", new LuaInterface.LuaCSFunction(Dispose));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.RegFunction("Peek", Peek);
+		L.RegFunction("Open", Open);
+		L.RegFunction("Close", Close);
+		L.RegFunction("Read", Read);
+		L.RegFunction("ReadAll", ReadAll);
+		L.RegFunction("Write", Write);
+		L.RegFunction("Flush", Flush);
+		L.RegFunction("BeginFlush", BeginFlush);
+		L.RegFunction("EndFlush", EndFlush);
+		L.RegFunction("Dispose", Dispose);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
 		// IsOpen is read-only from Lua.
-		L.RegVar("IsOpen", new LuaInterface.LuaCSFunction(get_IsOpen), null);
+		L.RegVar("IsOpen", get_IsOpen, null);
 		L.EndClass();
 	}
 
