@@ -27,20 +27,20 @@ public class AliBabaSdk : BaseSDK {
 
 	public override void ReportInfo(string[] param)
 	{
-		SDKParams sdkarams = new SDKParams();
+		SDKParams sdkParams = new SDKParams();
 		//角色Id在游戏中的唯一标识--string类型
-		sdkarams.Add("roleId",param[2]);
+		sdkParams.Add("roleId",param[2]);
 		//角色名称--string类型
-		sdkarams.Add("roleName",param[3]);
+		sdkParams.Add("roleName",param[3]);
 		//角色等级--long类型
-		sdkarams.Add("roleLevel",long.Parse(param[4]));
+		sdkParams.Add("roleLevel",long.Parse(param[4]));
 		//角色创建时间
-		sdkarams.Add("roleCTime",0L);
+		sdkParams.Add("roleCTime",0L);
 		//游戏服id在游戏中的唯一标识--string类型
-		sdkarams.Add("zoneId",param[0]);
+		sdkParams.Add("zoneId",param[0]);
 		//游戏服名称--string类型
-		sdkarams.Add("zoneName","游戏服");
-		UCGameSdk.submitRoleData(sdkarams);
+		sdkParams.Add("zoneName","游戏服");
+		UCGameSdk.submitRoleData(sdkParams);
 	}
 
 	public override void Init()
@@ -73,16 +73,16 @@ public class AliBabaSdk : BaseSDK {
 	{		
 		var dict = mParams.OrderBy(p => p.Key).ToDictionary(o => o.Key, o => o.Value);
 		StringBuilder sb = new StringBuilder();
-		foreach (var deploy in dict)
+		foreach (var pair in dict)
 		{
-			if("sign".Equals(deploy.Key) || "signType".Equals(deploy.Key))
+			if("sign".Equals(pair.Key) || "signType".Equals(pair.Key))
 			{
 				continue;
 			}
 
-			if (deploy.Value != null)
+			if (pair.Value != null)
 			{
-				sb.Append(deploy.Key).Append("=").Append(deploy.Value);
+				sb.Append(pair.Key).Append("=").Append(pair.Value);
 			}
 		}
 

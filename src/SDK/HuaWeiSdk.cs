@@ -20,8 +20,8 @@ public class HuaWeiSdk:BaseSDK
             
             if (array[0] == "GetSign")
             {
-                string server_id = UnityDLL.LuaCustom.Lua.GetFunction("encodeURI").Call(array[1])[0].ToString();
-                NotificationManager.Get().StartCoroutine(getData("https://login.fishgame.example/api/fish/simplified/huawei/pay/login" + "?content=" + server_id, (string x) =>
+                string content = UnityDLL.LuaCustom.Lua.GetFunction("encodeURI").Call(array[1])[0].ToString();
+                NotificationManager.Get().StartCoroutine(getData("https://login.fishgame.example/api/fish/simplified/huawei/pay/login" + "?content=" + content, (string x) =>
                 {
                     Debug.Log("sign:" + x);
                     pluginJavaObject.Call("RecSign", unityJavaObject, x);
