@@ -23,7 +23,7 @@ public class AnimationFace : Image
     private string folder = null;
     private List<Sprite> m_faces = new List<Sprite>();
     private bool isNativeSize = false;
-    public delegate Sprite LoadFunction(string floor,string name);
+    public delegate Sprite LoadFunction(string folder,string name);
     public LoadFunction _LoadFunction;
     /// <summary>
     /// A null loader falls back to loading from resources. Frames are found by keeping the first
@@ -181,9 +181,9 @@ public class AnimationFace : Image
             }
             if (isKB)
             {
-                string rputStr = string.Format("<quad name=face{0}_{1}_01 size=35 width=1 />", x, z);
+                string quadTag = string.Format("<quad name=face{0}_{1}_01 size=35 width=1 />", x, z);
                 // This is the GameObject's name: the '#' code in it is swapped for a quad tag.
-                this.name = this.name.Replace("#" + num, rputStr);
+                this.name = this.name.Replace("#" + num, quadTag);
                 FaceName = string.Format("face{0}_{1}_01", x, z);
             }
         }

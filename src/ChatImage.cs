@@ -6,7 +6,7 @@ public class ChatImage : ChatElement
     /// <summary>
     /// 图片文件夹
     /// </summary>
-    private string floder;
+    private string folder;
     /// <summary>
     /// 图片文件名
     /// </summary>
@@ -18,10 +18,10 @@ public class ChatImage : ChatElement
     private LuaFunction luaFunction;
     private Image cuElement;
 
-    public ChatImage(ChatManager chatManager, string floder, string fileName, Vector2 size, LuaFunction lf = null)
+    public ChatImage(ChatManager chatManager, string folder, string fileName, Vector2 size, LuaFunction lf = null)
         : base(chatManager)
     {
-        this.floder = floder;
+        this.folder = folder;
         this.fileName = fileName;
         this.size = size;
         this.luaFunction = lf;
@@ -67,7 +67,7 @@ public class ChatImage : ChatElement
     {
         cuElement = CreateImage();
         // Uses the manager's loader, so ChatManager.Init must have run first.
-        cuElement.sprite = _chatManager._LoadFunction(floder, fileName);
+        cuElement.sprite = _chatManager._LoadFunction(folder, fileName);
         cuElement.rectTransform.sizeDelta = size;
         myRect = cuElement.transform as RectTransform;
         AddOnClick(luaFunction);

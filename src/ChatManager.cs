@@ -22,7 +22,7 @@ public class ChatManager : MonoBehaviour
     /// <summary>
     /// 所有元素
     /// </summary>
-    private List<ChatElement> AllChatElemtn = new List<ChatElement>();
+    private List<ChatElement> AllChatElements = new List<ChatElement>();
     /// <summary>
     /// 逻辑行数据集合
     /// </summary>
@@ -141,25 +141,25 @@ public class ChatManager : MonoBehaviour
     /// </summary>
     public void UpdateChatElement()
     {
-        for (int i = AllChatElemtn.Count - 1; i >= 0; i--)
+        for (int i = AllChatElements.Count - 1; i >= 0; i--)
         {
             if (i - 1 < 0)
             {
                 continue;
             }
-            if (AllChatElemtn[i] == null && AllChatElemtn[i - 1] == null)
+            if (AllChatElements[i] == null && AllChatElements[i - 1] == null)
             {
-                AllChatElemtn.RemoveAt(i);
+                AllChatElements.RemoveAt(i);
             }
         }
         // Re-lays every element from the top-left. A null entry acts as a line break.
         row = 0; lastPosX = 0;
-        for (int i = 0; i < AllChatElemtn.Count; i++)
+        for (int i = 0; i < AllChatElements.Count; i++)
         {
-            if (AllChatElemtn[i] != null)
+            if (AllChatElements[i] != null)
             {
-                AllChatElemtn[i].SetPos();
-                AllChatElemtn[i].DealMoreElement();
+                AllChatElements[i].SetPos();
+                AllChatElements[i].DealMoreElement();
             }
             else
             {
@@ -180,12 +180,12 @@ public class ChatManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
         row = 0; lastPosX = 0;
-        for (int i = 0, l = AllChatElemtn.Count; i < l; i++)
+        for (int i = 0, l = AllChatElements.Count; i < l; i++)
         {
-            if (AllChatElemtn[i] != null)
+            if (AllChatElements[i] != null)
             {
-                AllChatElemtn[i].SetPos();
-                AllChatElemtn[i].DealMoreElement();
+                AllChatElements[i].SetPos();
+                AllChatElements[i].DealMoreElement();
             }
             else
             {
@@ -216,7 +216,7 @@ public class ChatManager : MonoBehaviour
         // The run is recorded on the current line before wrapping. DealMoreElement then calls
         // NewLine and appends the overflow as a separate run on the new line.
         AllLines[AllLines.Count - 1].LineElements.Add(chatText);
-        AllChatElemtn.Add(chatText);
+        AllChatElements.Add(chatText);
         if (m_multiline)
         {
             chatText.DealMoreElement();
@@ -231,7 +231,7 @@ public class ChatManager : MonoBehaviour
         ChatElement chatText = new ChatText(this, text, color, fontsize, underLine, lf);
         chatText.Create();
         AllLines[AllLines.Count - 1].LineElements.Add(chatText);
-        AllChatElemtn.Add(chatText);
+        AllChatElements.Add(chatText);
         if (m_multiline)
         {
             chatText.DealMoreElement();
@@ -243,9 +243,9 @@ public class ChatManager : MonoBehaviour
     {
         return AppendImage(folder, fileName, new Vector2(30, 30));
     }
-    public ChatImage AppendImage(string floder, string fileName, Vector2 size , LuaInterface.LuaFunction lf = null)
+    public ChatImage AppendImage(string folder, string fileName, Vector2 size , LuaInterface.LuaFunction lf = null)
     {
-        ChatElement chatImage = new ChatImage(this, floder, fileName, size,lf);
+        ChatElement chatImage = new ChatImage(this, folder, fileName, size,lf);
         chatImage.Create();
         // Unlike text, wrapping happens before the element is recorded, so a moved image is listed
         // on the line it moved to.
@@ -253,20 +253,20 @@ public class ChatManager : MonoBehaviour
         {
             chatImage.DealMoreElement();
         }
-        AllChatElemtn.Add(chatImage);
+        AllChatElements.Add(chatImage);
         AllLines[AllLines.Count - 1].LineElements.Add(chatImage);
         return chatImage as ChatImage;
     }
 
-    public ChatFace AppendFace(string floder, string fileName, float duration, Vector2 size, LuaInterface.LuaFunction lf = null)
+    public ChatFace AppendFace(string folder, string fileName, float duration, Vector2 size, LuaInterface.LuaFunction lf = null)
     {
-        ChatElement faceElement = new ChatFace(this, floder, fileName, duration, size, lf);
+        ChatElement faceElement = new ChatFace(this, folder, fileName, duration, size, lf);
         faceElement.Create();
         if (m_multiline)
         {
             faceElement.DealMoreElement();
         }
-        AllChatElemtn.Add(faceElement);
+        AllChatElements.Add(faceElement);
         AllLines[AllLines.Count - 1].LineElements.Add(faceElement);
         return faceElement as ChatFace;
     }
@@ -328,12 +328,12 @@ public class ChatManager : MonoBehaviour
         row--;
         foreach (var ele in AllLines[0].LineElements)
         {
-            AllChatElemtn.Remove(ele);
+            AllChatElements.Remove(ele);
             Destroy(ele.m_transform.gameObject);
         }
         AllLines.RemoveAt(0);
         // Remaining elements shift up one row to fill the gap.
-        foreach (var ele in AllChatElemtn)
+        foreach (var ele in AllChatElements)
         {
             ele.myRect.anchoredPosition += new Vector2(0, MultilineHeight);
         }
