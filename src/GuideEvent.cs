@@ -4,13 +4,13 @@ using UnityEngine.EventSystems;
 
 public class GuideEvent : MonoBehaviour, IPointerClickHandler
 {
-    private LuaFunction lff;
+    private LuaFunction luaFunction;
 
     public void AddEvent(LuaFunction lf)
     {
-        if (lff != null)
-            lff.Dispose();
-        lff = lf;
+        if (luaFunction != null)
+            luaFunction.Dispose();
+        luaFunction = lf;
     }
 
     /// <summary>
@@ -19,11 +19,11 @@ public class GuideEvent : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
          
-        if (lff != null)
+        if (luaFunction != null)
         {
-            lff.Call();
-            lff.Dispose();
-            lff = null;
+            luaFunction.Call();
+            luaFunction.Dispose();
+            luaFunction = null;
         }
         Destroy(this);
     }
@@ -31,7 +31,7 @@ public class GuideEvent : MonoBehaviour, IPointerClickHandler
     // A callback that no click ran is released with the component.
     void OnDestroy()
     {
-        if (lff != null)
-            lff.Dispose();
+        if (luaFunction != null)
+            luaFunction.Dispose();
     }
 }

@@ -69,11 +69,11 @@ public class HuoyueAnimation : MonoBehaviour
         }
     }
 
-    IEnumerator EndStart(float end, float end2)
+    IEnumerator EndStart(float startTime, float endTime)
     {
-        yield return new WaitForSeconds(end);
+        yield return new WaitForSeconds(startTime);
         cuProgress = PlayProgress.Runing;
-        yield return new WaitForSeconds(end2);
+        yield return new WaitForSeconds(endTime);
         cuProgress = PlayProgress.Ending;
     }
 

@@ -10,11 +10,11 @@ public class ImagePro : Image
     /// last result, false at first. It counts only if there is a 2D collider under the mouse and it
     /// belongs to this object.
     /// </summary>
-    public override bool IsRaycastLocationValid(Vector2 V, Camera C)
+    public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
     {
         if (Input.GetMouseButtonDown(0))
         {
-            var hit = Physics2D.Raycast(C.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            var hit = Physics2D.Raycast(eventCamera.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (hit.collider != null)
             {
                 if (hit.transform.gameObject.GetInstanceID() == gameObject.GetInstanceID())

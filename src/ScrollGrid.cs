@@ -96,13 +96,13 @@ public class ScrollGrid : MonoBehaviour
     /// <summary>
     /// 动画过渡用到的 补充！
     /// </summary>
-    public void FixOffset(bool f)
+    public void FixOffset(bool forward)
     {
         if (!Init) return;
         // Killing first runs the old tween's OnKill, which snaps to its target, so GetNextPos
         // reads a settled position.
         gridTrans.DOKill();
-        float fixValue = GetNextPos(f);
+        float fixValue = GetNextPos(forward);
         // DOTween also kills a tween after it completes, so this snap and re-enable run whether
         // the move finishes or is interrupted.
         gridTrans.DOAnchorPosX(fixValue, 0.2f).OnKill(() => 
@@ -133,11 +133,11 @@ public class ScrollGrid : MonoBehaviour
     /// half the spacing. Example: cell 100, spacing 10, padding 5, page 2 gives -(100+5+5)-(100+10)
     /// = -220.
     /// </summary>
-    public float GetNextPos(bool f)
+    public float GetNextPos(bool forward)
     {
         int cuNum = GetCurrentNumber();
 
-        if (f)
+        if (forward)
         {
             cuNum += 1;
         }
@@ -156,7 +156,7 @@ public class ScrollGrid : MonoBehaviour
         }
 
         float d = 0f;
-        if (f)
+        if (forward)
         {
             for (int i = 0; i < cuNum; i++)
             {
@@ -219,11 +219,11 @@ public class ScrollGrid : MonoBehaviour
     /// <summary>
     /// 移动！ 区别与 Toggle切换！
     /// </summary>
-    public void Move(bool f, int step = 1)
+    public void Move(bool forward, int step = 1)
     {
         if (!Init) return;
         gridTrans.DOKill();
-        if (f)
+        if (forward)
         {
             float nextX = gridTrans.anchoredPosition.x - grid.cellSize.x;
             if (GetCurrentNumber() == 0)
@@ -268,7 +268,7 @@ public class ScrollGrid : MonoBehaviour
             }).OnComplete(OnComplete);
         }
 
-        Debug.Log("下一个POS:" + GetNextPos(f));
+        Debug.Log("下一个POS:" + GetNextPos(forward));
     }
 
     public void OnComplete()
