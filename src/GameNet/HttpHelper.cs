@@ -73,22 +73,22 @@ namespace GameNet
         }
         public static StringBuilder GetFullUrl(string url, Dictionary<string, string> dic)
         {
-            StringBuilder url1 = new StringBuilder();
-            url1.Append(url);
+            StringBuilder fullUrl = new StringBuilder();
+            fullUrl.Append(url);
             if (dic != null && dic.Count > 0)
             {
-                url1.Append("?");
+                fullUrl.Append("?");
                 int i = 0;
                 foreach (KeyValuePair<string, string> kvp in dic)
                 {
                     if (i > 0)
-                        url1.Append("&");
-                    url1.AppendFormat("{0}={1}", kvp.Key, kvp.Value);//这样的拼接方式，值中不能含= GET方法值中也不能出现各种百分比的编码，剩下的只有编码成16进制进行解码，2进制格式不能含任何与}{,等特殊字符，客户端程序转发也会对他们进行转义
+                        fullUrl.Append("&");
+                    fullUrl.AppendFormat("{0}={1}", kvp.Key, kvp.Value);//这样的拼接方式，值中不能含= GET方法值中也不能出现各种百分比的编码，剩下的只有编码成16进制进行解码，2进制格式不能含任何与}{,等特殊字符，客户端程序转发也会对他们进行转义
                     i++;
                 }
             }
-            Debug.Log("url:" + url1.ToString());
-            return url1;
+            Debug.Log("url:" + fullUrl.ToString());
+            return fullUrl;
         }
     }
 }

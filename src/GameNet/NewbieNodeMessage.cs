@@ -105,11 +105,11 @@ public class NewbieNodeMessage
             if (GameServer.IsConnected_())
             {
                 GameServer.Logout_();
-                UnityDLL.GameLogic.Common.ByUtil.ApplicatoinQuit();
+                UnityDLL.GameLogic.Common.ByUtil.ApplicationQuit();
             }
             else 
             {
-                UnityDLL.GameLogic.Common.ByUtil.ApplicatoinQuit();
+                UnityDLL.GameLogic.Common.ByUtil.ApplicationQuit();
             }
         }
     }

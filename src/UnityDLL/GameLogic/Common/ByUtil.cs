@@ -35,7 +35,7 @@ namespace UnityDLL.GameLogic.Common
             return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
 
-        public static void ApplicatoinQuit()
+        public static void ApplicationQuit()
         {
             Application.Quit();
         }
