@@ -144,8 +144,8 @@ public class GameCommon_BuildConfigWrap
 			BuildConfig buildConfig = (BuildConfig)obj;
 			// The enum is boxed and pushed as a tolua enum value, so Lua sees the enum object
 			// rather than a plain number.
-			GameCommon.EBuildType E_Int = buildConfig.BuildType;
-			ToLua.Push(L, E_Int);
+			GameCommon.EBuildType buildType = buildConfig.BuildType;
+			ToLua.Push(L, buildType);
 			return 1;
 		}
 		catch (Exception e)
@@ -237,8 +237,8 @@ public class GameCommon_BuildConfigWrap
 		{
 			obj = ToLua.ToObject(L, 1);
 			BuildConfig buildConfig = (BuildConfig)obj;
-			ServerIP E_Int = buildConfig.DefaultIP;
-			ToLua.Push(L, E_Int);
+			ServerIP defaultIP = buildConfig.DefaultIP;
+			ToLua.Push(L, defaultIP);
 			return 1;
 		}
 		catch (Exception e)
@@ -328,8 +328,8 @@ public class GameCommon_BuildConfigWrap
 		{
 			obj = ToLua.ToObject(L, 1);
 			BuildConfig buildConfig = (BuildConfig)obj;
-			GameCommon.EOnlineVersionType E_Int = buildConfig.OnlineVersionType;
-			ToLua.Push(L, E_Int);
+			GameCommon.EOnlineVersionType onlineVersionType = buildConfig.OnlineVersionType;
+			ToLua.Push(L, onlineVersionType);
 			return 1;
 		}
 		catch (Exception e)
@@ -346,8 +346,8 @@ public class GameCommon_BuildConfigWrap
 		{
 			obj = ToLua.ToObject(L, 1);
 			BuildConfig buildConfig = (BuildConfig)obj;
-			GameCommon.EPlatFormSelect E_Int = buildConfig.PlatformSelect;
-			ToLua.Push(L, E_Int);
+			GameCommon.EPlatFormSelect platformSelect = buildConfig.PlatformSelect;
+			ToLua.Push(L, platformSelect);
 			return 1;
 		}
 		catch (Exception e)
