@@ -36,8 +36,7 @@ public class AnimationFace : Image
         {
             loadFunction = (string x, string y) =>
             {
-                Sprite sp = ResourceManager.LoadSpriteFromResources(x , y);
-                return sp;
+                return ResourceManager.LoadSpriteFromResources(x , y);
             };
         }
         FaceName = name;
@@ -80,8 +79,7 @@ public class AnimationFace : Image
     {
         _LoadFunction = (string x, string y) =>
         {
-            Sprite sp = AssetsManager.Get().GetSprite(y);
-            return sp;
+            return AssetsManager.Get().GetSprite(y);
         };
         FaceName = name;
         this.folder = folder;

@@ -211,7 +211,7 @@ public class ChatManager : MonoBehaviour
         // A size of zero or less becomes 20.
         if (fontsize <= 0)
             fontsize = 20;
-        ChatElement chatText = new ChatText(this, text, color, fontsize, underLine, lf);
+        ChatText chatText = new ChatText(this, text, color, fontsize, underLine, lf);
         chatText.Create();
         // The run is recorded on the current line before wrapping. DealMoreElement then calls
         // NewLine and appends the overflow as a separate run on the new line.
@@ -221,14 +221,14 @@ public class ChatManager : MonoBehaviour
         {
             chatText.DealMoreElement();
         }
-        return chatText as ChatText;
+        return chatText;
     }
 
     public ChatText Append(string text, int fontsize, Color color, bool underLine, LuaInterface.LuaFunction lf = null)
     {
         if (fontsize <= 0)
             fontsize = 20;
-        ChatElement chatText = new ChatText(this, text, color, fontsize, underLine, lf);
+        ChatText chatText = new ChatText(this, text, color, fontsize, underLine, lf);
         chatText.Create();
         AllLines[AllLines.Count - 1].LineElements.Add(chatText);
         AllChatElements.Add(chatText);
@@ -236,7 +236,7 @@ public class ChatManager : MonoBehaviour
         {
             chatText.DealMoreElement();
         }
-        return chatText as ChatText;
+        return chatText;
     }
 
     public ChatImage AppendImage(string folder, string fileName)
@@ -245,7 +245,7 @@ public class ChatManager : MonoBehaviour
     }
     public ChatImage AppendImage(string folder, string fileName, Vector2 size , LuaInterface.LuaFunction lf = null)
     {
-        ChatElement chatImage = new ChatImage(this, folder, fileName, size,lf);
+        ChatImage chatImage = new ChatImage(this, folder, fileName, size,lf);
         chatImage.Create();
         // Unlike text, wrapping happens before the element is recorded, so a moved image is listed
         // on the line it moved to.
@@ -255,12 +255,12 @@ public class ChatManager : MonoBehaviour
         }
         AllChatElements.Add(chatImage);
         AllLines[AllLines.Count - 1].LineElements.Add(chatImage);
-        return chatImage as ChatImage;
+        return chatImage;
     }
 
     public ChatFace AppendFace(string folder, string fileName, float duration, Vector2 size, LuaInterface.LuaFunction lf = null)
     {
-        ChatElement faceElement = new ChatFace(this, folder, fileName, duration, size, lf);
+        ChatFace faceElement = new ChatFace(this, folder, fileName, duration, size, lf);
         faceElement.Create();
         if (m_multiline)
         {
@@ -268,7 +268,7 @@ public class ChatManager : MonoBehaviour
         }
         AllChatElements.Add(faceElement);
         AllLines[AllLines.Count - 1].LineElements.Add(faceElement);
-        return faceElement as ChatFace;
+        return faceElement;
     }
 
     /// <summary>

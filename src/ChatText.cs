@@ -151,8 +151,6 @@ public class ChatText : ChatElement
         // run on the next line through Append, which may wrap again.
         try
         {
-            RectTransform gridRect = this.gridRect;
-            RectTransform myRect = this.myRect;
             string cutText = "";
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             char[] chars = cuElement.text.ToCharArray();

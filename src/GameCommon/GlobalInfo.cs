@@ -174,7 +174,7 @@ namespace GameCommon
                 }
 
                 int is_anchor = int.Parse(value);
-                return is_anchor == 1 ? true : false;
+                return is_anchor == 1;
             }
         }
 

@@ -61,7 +61,7 @@ public class NewbieNodeMessage
 			// Marked before the request runs, so a failed HTTP send is never retried.
 			sended.Add(curnode);
 			// Runs on a new thread because HttpHelper.Get blocks for up to 12 seconds.
-			new Thread(new ThreadStart(() =>
+			new Thread(() =>
 			{
 				try
 				{
@@ -72,7 +72,7 @@ public class NewbieNodeMessage
 				{
 					Debug.LogError("result:" + e.ToString());
 				}
-			})).Start();
+			}).Start();
 			return null;
 		}
 

@@ -88,8 +88,7 @@ public class AliBabaSdk : BaseSDK {
 
 		Debug.Log("待加密字符:" + sb);
 		string content = sb.ToString().Replace ("&", string.Empty);
-		string encode = UnityDLL.LuaCustom.Lua.GetFunction ("encodeURI").Call (content) [0].ToString ();
-        return encode;
+		return UnityDLL.LuaCustom.Lua.GetFunction ("encodeURI").Call (content) [0].ToString ();
 	}
 
 	public override void RecLogin(string s)

@@ -63,7 +63,7 @@ public class BaiduSdk:BaseSDK
 		string role_name = param [8];
 		string shop_id = param [9];
 
-        string ext = "" + "1";
+        string ext = "1";
 		string url = "https://login.fishgame.example/app.php/api/fish/simplified/sq/union/sdk/pay/sign?game_id=4";
         string ss = "&uid=" + uid + "&sid=" + server_name + "&actor_id=" + server_id + "&order_no=" + order_id + "&money=" + amount + "&game_coin=" + (int.Parse(amount)*10).ToString() + "&product_id=" + shop_id + "&subject=" + subject + "&time=" + c_time + "&ext=" + ext;
         

@@ -33,20 +33,20 @@ namespace GameLogic.BYComponent
             // Clears earlier listeners so callbacks from an earlier Show can't fire for this one.
             btnConfirm.onClick.RemoveAllListeners();
             btnCancel.onClick.RemoveAllListeners();
-            btnConfirm.onClick.AddListener(new UnityEngine.Events.UnityAction(() =>
+            btnConfirm.onClick.AddListener(() =>
             {
                 // Each button hides the box, then runs its callback, if any, which may show the
                 // box again.
                 Hide();
                 if (onConfirm != null)
                     onConfirm();
-            }));
-            btnCancel.onClick.AddListener(new UnityEngine.Events.UnityAction(() =>
+            });
+            btnCancel.onClick.AddListener(() =>
             {
                 Hide();
                 if (onCancel != null)
                     onCancel();
-            }));
+            });
 
             txtContent.text = content;
             gameObject.SetActive(true);

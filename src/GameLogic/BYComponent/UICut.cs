@@ -141,7 +141,7 @@ namespace GameLogic
         public static void CreateInstance()
         {
             GameObject goPrefab = (GameObject)Resources.Load("Common/Cut_UI");
-            GameObject go = Instantiate(goPrefab) as GameObject;
+            GameObject go = Instantiate(goPrefab);
             // The rename drops Unity's "(Clone)" suffix so the Find calls in Show and Hide can
             // match the name.
             go.name = "Cut_UI";
