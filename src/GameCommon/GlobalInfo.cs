@@ -103,7 +103,7 @@ namespace GameCommon
             {
                 // Both head-image prefixes are removed, leaving only the rest of the path. A
                 // missing "middle_icon" throws here.
-                return paramsMgr.GetValue("middle_icon").Replace("http://wan.platform.example/action/api/get_head_image.php?url=", string.Empty).Replace("https://img.platform.example/upload/", string.Empty);
+                return paramsMgr.GetValue("middle_icon").Replace(GlobalValdara.HEAD_FIXED_URL_1, string.Empty).Replace(GlobalValdara.HEAD_FIXED_URL_2, string.Empty);
             }
         }
 
@@ -111,7 +111,7 @@ namespace GameCommon
         {
             get
             {
-                return paramsMgr.GetValue("small_icon").Replace("http://wan.platform.example/action/api/get_head_image.php?url=", string.Empty).Replace("https://img.platform.example/upload/", string.Empty);
+                return paramsMgr.GetValue("small_icon").Replace(GlobalValdara.HEAD_FIXED_URL_1, string.Empty).Replace(GlobalValdara.HEAD_FIXED_URL_2, string.Empty);
             }
         }
 
