@@ -187,11 +187,11 @@ public class ChatText : ChatElement
             {
                 // The clone inherits the text's size and colour, then its text is replaced by
                 // underscores.
-                Text temp = GameObject.Instantiate(cuElement);
-                underObj = temp.gameObject;
-                RectTransform underRect = temp.transform as RectTransform;
-                temp.text = "_";
-                temp.font = ResourceManager.LoadResourceFromLocal("font", "msyh") as Font;
+                Text underText = GameObject.Instantiate(cuElement);
+                underObj = underText.gameObject;
+                RectTransform underRect = underText.transform as RectTransform;
+                underText.text = "_";
+                underText.font = ResourceManager.LoadResourceFromLocal("font", "msyh") as Font;
                 underRect.SetParent(myRect);
                 underRect.localScale = scaleVector3;
                 // Anchored to the left middle of the text rect.
@@ -199,17 +199,17 @@ public class ChatText : ChatElement
                 underRect.anchorMin = new Vector2(0, 0.5f);
                 underRect.pivot = new Vector2(0, 0.5f);
                 underRect.anchoredPosition3D = Vector3.zero;
-                temp.alignByGeometry = false;
-                temp.raycastTarget = false;
-                temp.horizontalOverflow = HorizontalWrapMode.Overflow;
-                float t1 = temp.preferredWidth;
-                float t2 = cuElement.preferredWidth;
+                underText.alignByGeometry = false;
+                underText.raycastTarget = false;
+                underText.horizontalOverflow = HorizontalWrapMode.Overflow;
+                float underscoreWidth = underText.preferredWidth;
+                float textWidth = cuElement.preferredWidth;
                 // Underscore count is the text width over one underscore's width, rounded. For
                 // example, 100 / 10 gives 10. j starts at 1 because one underscore is already
                 // there.
-                for (int i = (int)Mathf.Round(t2 / t1) , j = 1; j < i; j++)
+                for (int i = (int)Mathf.Round(textWidth / underscoreWidth) , j = 1; j < i; j++)
                 {
-                    temp.text += "_";
+                    underText.text += "_";
                 }
 
             }
